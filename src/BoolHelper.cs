@@ -1,0 +1,11 @@
+using MyStrings;
+using UnityEngine;
+
+
+public static class BoolHelper
+{
+    public static string OnOrOff(this bool something)
+    {
+        return something ? UIStrings.On : UIStrings.Off;
+    }
+}

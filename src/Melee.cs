@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Classes;
+
+public abstract class Melee : Weapon
+{
+    protected Melee() { }
+
+    public override bool Attack()
+    {
+        SwingMeleeWeapon();
+
+        return true;
+    }
+
+    protected abstract void SwingMeleeWeapon();
+
+    public override string AmmoText() => "∞";
+}

@@ -1,0 +1,9 @@
+/*
+ * An empty MonoBehaviour that adds no behaviour to its object.
+ */
+using UnityEngine;
+
+public class Test : MonoBehaviour
+{
+
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+using System.Linq;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using TMPro;
+
+
+public class UIDifficultyDropdown : MonoBehaviour
+{
+
+    DataManager data;
+    UICustomDropdown drop;
+    List<string> currentList;
+    TextMeshProUGUI selectedText;
+    bool HasBeenOpened;
+
+    public void Init(DataManager dataManager)
+    {
+        data = dataManager;
+        currentList = Enum.GetValues(typeof(Language)).Cast<DifficultyLevel>().Select(MyStrings.DifficultiesTranslator).ToList();
+        selectedText = this.transform.Find("Label").gameObject.GetComponent<TextMeshProUGUI>();
+    }
+
+    public void UpdateText()
+    {
+        currentList = Enum.GetValues(typeof(Language)).Cast<DifficultyLevel>().Select(MyStrings.DifficultiesTranslator).ToList();
+        if(HasBeenOpened == false)
+        {
+            drop = UICustomDropdown.CreateDropdown(this.transform.parent.parent, () => MyStrings.UIStrings.LanguageText, currentList, DifficultyChanged, 0);
+            drop.TurnOff();
+            HasBeenOpened = true;
+        }
+        else
+        {
+            drop.UpdateList(currentList, 0);
+        }
+
+
+        DifficultyChanged(drop.value);
+    }
+    public void DifficultyChanged(int i)
+    {
+        data.difficultyLevel = (DifficultyLevel)i;
+        UpdateLabel();
+    }
+
+
+    void UpdateLabel()
+    {
+        selectedText.text = MyStrings.DifficultiesTranslator((DifficultyLevel)drop.value);
+    }
+    void UpdateLabel(int i)
+    {
+        selectedText.text = MyStrings.DifficultiesTranslator((DifficultyLevel)i);
+    }
+
+    public void OpenPanel()
+    {
+        if(HasBeenOpened == false)
+        {
+            drop = UICustomDropdown.CreateDropdown(this.transform.parent.parent, () => MyStrings.UIStrings.LanguageText, currentList, DifficultyChanged, 0);
+            HasBeenOpened = true;
+        }
+        else
+        {
+            drop.TurnOn();
+        }
+    }
+    public void DestroyDropdown()
+    {
+        HasBeenOpened = false;
+        if (drop != null)
+        {
+            Destroy(drop.gameObject);
+            Destroy(drop);
+        }
+    }
+}
