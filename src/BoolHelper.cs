@@ -1,4 +1,4 @@
-using MyStrings;
+using static MyStrings;
 using UnityEngine;
 
 

@@ -41,7 +41,7 @@ public class Bow : Gun
 
         Quaternion rot = Quaternion.LookRotation(player.forward, Vector3.up);
 
-        GameObject arrow = Instantiate(Resources.Load("Prefabs/Arrow", typeof(GameObject)), player.position, rot) as GameObject;
+        GameObject arrow = Object.Instantiate(Resources.Load("Prefabs/Arrow", typeof(GameObject)), player.position, rot) as GameObject;
         arrow.GetComponent<ArrowScript>().Init(stats.damage, player.forward, controller,ProjectileType.Arrow, false);
     }
     

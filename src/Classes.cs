@@ -80,14 +80,14 @@ public class Classes{
 		string LastTempleString = string.Empty;
 		string TemplesLeftString = string.Empty;
 
-		public EndText(CanvasManager canvasManager, TMPro.TextMeshProUGUI endText, Scores.MatchResult matchScores, bool isHighscore, int pastXp, int pastcoins, int TemplesLeft){
+		public EndText(CanvasManager canvasManager, TMPro.TextMeshProUGUI endText, Scores.MatchResult matchScores, bool isHighscore, int pastXp, int pastcoins, int TemplesLeft = 0){
 			this.endText = endText;
 			this.matchScores = matchScores.Clone();
 			this.isHighscore = isHighscore;
 			this.pastXp = pastXp;
 			this.pastcoins = pastcoins;
 
-			if(matchScores.playMode == Scores.PlayMode.Consecutive){
+			if(matchScores.playMode == PlayMode.Story){
 				LastTempleString = MyStrings.UIStrings.LastTemple + matchScores.lastTemple + "\n\n";
 				if(TemplesLeft > 0) TemplesLeftString = "\n\n" + MyStrings.UIStrings.TemplesLeft + TemplesLeft;
 			}

@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Scores;
-using Classes;
+using static Scores;
+using static Classes;
 using System.Linq;
 
 /**

@@ -324,7 +324,7 @@ public abstract class Enemy : Actor, IEnemyHit
     {
         Quaternion rot = Quaternion.LookRotation(transform.forward, Vector3.up);
         GameObject projectile = Instantiate(Resources.Load("Prefabs/Arrow", typeof(GameObject)), transform.position, rot) as GameObject;
-        projectile.GetComponent<ArrowScript>().Init( Stats.Damage, transform.forward, controller, projectileType: projectileType, fromEnemy: true);
+        projectile.GetComponent<ArrowScript>().Init( Stats.Damage, transform.forward, controller, projectileType: projectileType, spawnedByEnemy: true);
     }
 
     protected void ChangeBodySize(float radius)

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Classes;
+using static Classes;
 
 public class MapGenerator
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Classes;
+using static Classes;
 
 public abstract class Melee : Weapon
 {

@@ -30,7 +30,7 @@ public class Slingshot : Gun
     {
         Transform playerTransform = controller.player.transform;
         Quaternion projectileRotation = Quaternion.LookRotation(playerTransform.forward, Vector3.up);
-        GameObject projectile = Instantiate(Resources.Load("Prefabs/Arrow", typeof(GameObject)), playerTransform.position, projectileRotation) as GameObject;
+        GameObject projectile = Object.Instantiate(Resources.Load("Prefabs/Arrow", typeof(GameObject)), playerTransform.position, projectileRotation) as GameObject;
         projectile.GetComponent<ArrowScript>().Init(stats.damage, playerTransform.forward, controller, ProjectileType.Arrow, false);
     }
     

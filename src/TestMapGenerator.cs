@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System;
-using Classes;
+using static Classes;
 public class TestMapGenerator
 {
     /// <summary>

@@ -13,7 +13,7 @@ using System;
 using TMPro;
 using System.Linq;
 using TextSpeech;
-using MyStrings;
+using static MyStrings;
 
 
 

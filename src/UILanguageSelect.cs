@@ -9,7 +9,7 @@ using UnityEngine;
 using TMPro;
 using System.Linq;
 using TextSpeech;
-using MyStrings;
+using static MyStrings;
 
 public class UILanguageSelect : UnityEngine.MonoBehaviour
 {

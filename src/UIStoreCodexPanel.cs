@@ -29,7 +29,7 @@ public class UIStoreCodexPanel : MonoBehaviour
         buyableNameText.text = MyStrings.BuyableTranslator(buyableType);
         // Healthpacks have no weapon stats, so they get a fixed codex text; every other buyable is
         // mapped to its weapon type and shows that weapon's stats.
-        if (buyableType == Buyable.Healthpack)
+        if (buyableType == Buyable.HealthPacks)
         {
             statsText.text = MyStrings.CodexEntries.CodexHealthpackShort;
         }
