@@ -1,5 +1,6 @@
 // Stand-in for Unity's Resources: reads the files under src/Resources copied beside the build.
-// A text file is a TextAsset; each file in a folder is an AudioClip named after it.
+// A text file is a TextAsset, a .json file a prefab (see Prefabs), each file in a sound folder an
+// AudioClip named after it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +38,9 @@ namespace UnityEngine {
             if (file == null) { return null; }
             if (type == typeof(TextAsset)) {
                 return new TextAsset { name = Path.GetFileNameWithoutExtension(file), text = File.ReadAllText(file) };
+            }
+            if (file.EndsWith(".json") && type.IsAssignableFrom(typeof(GameObject))) {
+                return Prefabs.Build(File.ReadAllText(file));
             }
             if (type == typeof(AudioClip)) {
                 return new AudioClip { name = Path.GetFileNameWithoutExtension(file) };
