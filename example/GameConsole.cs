@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -11,7 +12,7 @@ using UnityEngine.UI;
 /// player's commands in and prints what the screen shows and what the phone said, showed or played.
 /// </summary>
 public static class GameConsole {
-    public const string Help = "commands: press NAME | wait SECONDS | show | quit";
+    public const string Help = "commands: press NAME | slide NAME VALUE | wait SECONDS | show | quit";
 
     /// <summary>The scene's three root objects; DataManager's Awake then starts the game.</summary>
     public static void Boot() {
@@ -35,9 +36,16 @@ public static class GameConsole {
         string argument = words.Length > 1 ? words[1] : "";
         switch (words.FirstOrDefault()) {
             case "press":
-                Button button = Engine.Find(argument)?.GetComponent<Button>();
-                if (button == null) { return $"no button {argument} on screen\n"; }
-                button.Press();
+                GameObject pressed = Control(argument);
+                if (pressed == null) { return $"no button {argument} on screen\n"; }
+                if (pressed.GetComponent<Toggle>() is Toggle toggle) { toggle.Press(); } else { pressed.GetComponent<Button>().Press(); }
+                Engine.Run(0.1f);
+                break;
+            case "slide":
+                int space = argument.LastIndexOf(' ');
+                Slider slider = space < 0 ? null : Control(argument.Substring(0, space))?.GetComponent<Slider>();
+                if (slider == null) { return $"no slider {argument} on screen\n"; }
+                slider.Slide(float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture));
                 Engine.Run(0.1f);
                 break;
             case "wait":
@@ -55,31 +63,78 @@ public static class GameConsole {
         return Screen() + Report();
     }
 
-    /// <summary>The active canvases: their texts, and their buttons as [name] label.</summary>
+    /// <summary>The active canvases: their texts, and their controls as [handle] label.</summary>
     public static string Screen() {
         var text = new StringBuilder();
-        Transform canvases = GameObject.Find("Canvases").transform;
-        for (int i = 0; i < canvases.childCount; i++) {
-            GameObject canvas = canvases.GetChild(i).gameObject;
-            if (!canvas.activeSelf) { continue; }
-            text.AppendLine($"== {canvas.name.Replace("(Clone)", "")} ==");
-            Describe(canvas.transform, text);
+        foreach (GameObject canvas in Canvases()) {
+            text.AppendLine($"== {Name(canvas)} ==");
+            foreach ((string handle, GameObject go, string label) in Items(canvas.transform)) {
+                text.AppendLine((handle == null ? label : $"[{handle}] {label}").TrimEnd());
+            }
         }
         return text.ToString();
     }
 
-    private static void Describe(Transform t, StringBuilder text) {
+    /// <summary>A control on screen by its handle, object name, path or label.</summary>
+    public static GameObject Control(string name) {
+        var controls = Canvases().SelectMany(c => Items(c.transform)).Where(i => i.handle != null).ToList();
+        return controls.FirstOrDefault(i => i.handle == name).go
+            ?? Engine.Find(name)
+            ?? controls.FirstOrDefault(i => i.label.Split(" | ")[0].Split('\n')[0] == name).go;
+    }
+
+    private static GameObject[] Canvases() {
+        Transform canvases = GameObject.Find("Canvases").transform;
+        return Enumerable.Range(0, canvases.childCount).Select(i => canvases.GetChild(i).gameObject).Where(c => c.activeSelf).ToArray();
+    }
+
+    private static string Name(GameObject go) => go.name.Replace("(Clone)", "");
+
+    /// <summary>What is shown below t, in order: controls with a handle (name, or name#n when it repeats), texts without.</summary>
+    private static List<(string handle, GameObject go, string label)> Items(Transform t) {
+        var items = new List<(string, GameObject, string)>();
+        var seen = new Dictionary<string, int>();
+        Collect(t, items, seen);
+        return items.Select(i => i.Item1 != null && seen[i.Item1] > 1 ? (i.Item1 + "#" + Number(items, i), i.Item2, i.Item3) : i).ToList();
+    }
+
+    private static int Number(List<(string, GameObject, string)> items, (string, GameObject, string) item) =>
+        items.Where(i => i.Item1 == item.Item1).ToList().IndexOf(item) + 1;
+
+    private static void Collect(Transform t, List<(string, GameObject, string)> items, Dictionary<string, int> seen) {
         for (int i = 0; i < t.childCount; i++) {
             GameObject child = t.GetChild(i).gameObject;
             if (!child.activeSelf) { continue; }
-            string label = child.GetComponent<TMP_Text>()?.text ?? "";
-            if (child.GetComponent<Button>() != null) {
-                text.AppendLine($"[{child.name}] {label}".TrimEnd());
-            } else if (label.Length > 0) {
-                text.AppendLine(label);
+            bool control = child.GetComponent<Selectable>() != null;
+            string label = control ? Label(child) : Text(child);
+            if (control) {
+                seen[Name(child)] = seen.GetValueOrDefault(Name(child)) + 1;
+                items.Add((Name(child), child, label));
+                continue;
             }
-            Describe(child.transform, text);
+            if (label.Length > 0) { items.Add((null, child, label)); }
+            Collect(child.transform, items, seen);
         }
+    }
+
+    private static string Text(GameObject go) {
+        TMP_Text tmp = go.GetComponent<TMP_Text>();
+        if (tmp == null || tmp.text.Length == 0) { return ""; }
+        Color c = tmp.color;
+        return tmp.text + (c.r + c.g + c.b < 2.99f ? $" ({(int)(c.r * 255):X2}{(int)(c.g * 255):X2}{(int)(c.b * 255):X2})" : "");
+    }
+
+    /// <summary>A control's texts (its own and its children's), its state and whether it can be used.</summary>
+    private static string Label(GameObject go) {
+        var texts = new List<string> { Text(go) };
+        for (int i = 0; i < go.transform.childCount; i++) {
+            GameObject child = go.transform.GetChild(i).gameObject;
+            if (child.activeSelf) { texts.Add(Text(child)); }
+        }
+        if (go.GetComponent<Slider>() is Slider slider) { texts.Add(slider.value.ToString("0.##", CultureInfo.InvariantCulture)); }
+        if (go.GetComponent<Toggle>() is Toggle toggle) { texts.Add(toggle.isOn ? "on" : "off"); }
+        if (!go.GetComponent<Selectable>().interactable) { texts.Add("(disabled)"); }
+        return string.Join(" | ", texts.Where(x => x.Length > 0));
     }
 
     private static string Report() => string.Concat(Engine.TakeOutput().Select(o => "> " + o + "\n"));

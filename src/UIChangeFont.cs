@@ -16,6 +16,7 @@ public class UIChangeFont : MonoBehaviour {
     }
 
     void UpdateFont(bool useDys) {
+        text.font = useDys ? data.dyslexicFontTMP : data.ArialTMP;
     }
 
     void OnDestroy() {

@@ -21,16 +21,16 @@ public class UIDifficultyDropdown : MonoBehaviour
     public void Init(DataManager dataManager)
     {
         data = dataManager;
-        currentList = Enum.GetValues(typeof(Language)).Cast<DifficultyLevel>().Select(MyStrings.DifficultiesTranslator).ToList();
+        currentList = Enum.GetValues(typeof(DifficultyLevel)).Cast<DifficultyLevel>().Select(MyStrings.DifficultiesTranslator).ToList();
         selectedText = this.transform.Find("Label").gameObject.GetComponent<TextMeshProUGUI>();
     }
 
     public void UpdateText()
     {
-        currentList = Enum.GetValues(typeof(Language)).Cast<DifficultyLevel>().Select(MyStrings.DifficultiesTranslator).ToList();
+        currentList = Enum.GetValues(typeof(DifficultyLevel)).Cast<DifficultyLevel>().Select(MyStrings.DifficultiesTranslator).ToList();
         if(HasBeenOpened == false)
         {
-            drop = UICustomDropdown.CreateDropdown(this.transform.parent.parent, () => MyStrings.UIStrings.LanguageText, currentList, DifficultyChanged, 0);
+            drop = UICustomDropdown.CreateDropdown(this.transform.parent.parent, () => MyStrings.UIStrings.Difficulty, currentList, DifficultyChanged, 0);
             drop.TurnOff();
             HasBeenOpened = true;
         }
@@ -62,7 +62,7 @@ public class UIDifficultyDropdown : MonoBehaviour
     {
         if(HasBeenOpened == false)
         {
-            drop = UICustomDropdown.CreateDropdown(this.transform.parent.parent, () => MyStrings.UIStrings.LanguageText, currentList, DifficultyChanged, 0);
+            drop = UICustomDropdown.CreateDropdown(this.transform.parent.parent, () => MyStrings.UIStrings.Difficulty, currentList, DifficultyChanged, 0);
             HasBeenOpened = true;
         }
         else

@@ -6,11 +6,10 @@ using UnityEngine;
 
 namespace TextSpeech {
     public class TextToSpeech {
-        public static TextToSpeech instance;
+        /// <summary>The plugin's object is in the scene from the start; Init starts the voice.</summary>
+        public static TextToSpeech instance = new TextToSpeech();
 
-        public static void Init() {
-            if (instance == null) { instance = new TextToSpeech(); }
-        }
+        public static void Init() { }
 
         public void Setting(string language, float pitch, float rate) => Engine.Show("voice: " + language);
         public void StartSpeak(string message) => Engine.Show("said: " + message);

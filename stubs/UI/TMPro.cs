@@ -14,6 +14,7 @@ namespace TMPro {
         public float fontSize { get; set; } = 36;
         public Color32 faceColor { get; set; } = new Color32(255, 255, 255, 255);
         public TextAlignmentOptions alignment { get; set; }
+        public TMP_FontAsset font { get; set; }
     }
 
     public class TextMeshProUGUI : TMP_Text { }

@@ -68,10 +68,28 @@ namespace UnityEngine.UI {
 
     public class Toggle : Selectable {
         public bool isOn { get; set; }
+        public UnityEvent onValueChanged { get; private set; } = new UnityEvent();
+
+        /// <summary>Host: a tap flips the toggle.</summary>
+        public void Press() {
+            if (!interactable || !gameObject.activeInHierarchy) { return; }
+            isOn = !isOn;
+            onValueChanged.Invoke();
+        }
     }
 
     public class Slider : Selectable {
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1;
         public float value { get; set; }
+        public UnityEvent onValueChanged { get; private set; } = new UnityEvent();
+
+        /// <summary>Host: the player drags the handle to a value.</summary>
+        public void Slide(float to) {
+            if (!interactable || !gameObject.activeInHierarchy) { return; }
+            value = Math.Clamp(to, minValue, maxValue);
+            onValueChanged.Invoke();
+        }
     }
 
     public abstract class Graphic : UIBehaviour {
