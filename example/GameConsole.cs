@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// player's commands in and prints what the screen shows and what the phone said, showed or played.
 /// </summary>
 public static class GameConsole {
-    public const string Help = "commands: press NAME | slide NAME VALUE | wait SECONDS | show | quit";
+    public const string Help = "commands: press NAME | slide NAME VALUE | tap [SECONDS] | swipe left|right|up|down | walk SECONDS | turn DEGREES | key NAME | wait SECONDS | show | quit";
 
     /// <summary>The scene's three root objects; DataManager's Awake then starts the game.</summary>
     public static void Boot() {
@@ -48,6 +48,35 @@ public static class GameConsole {
                 slider.Slide(float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture));
                 Engine.Run(0.1f);
                 break;
+            case "tap":
+                Touch(Top, string.IsNullOrEmpty(argument) ? 0 : Seconds(argument));
+                break;
+            case "walk":
+                Touch(Bottom, Seconds(argument));
+                break;
+            case "swipe":
+                Vector2 to = argument switch {
+                    "left" => new Vector2(Top.x - UnityEngine.Screen.width / 2f, Top.y),
+                    "right" => new Vector2(Top.x + UnityEngine.Screen.width / 2f, Top.y),
+                    "up" => new Vector2(Bottom.x, Bottom.y + UnityEngine.Screen.height / 3f),
+                    "down" => new Vector2(Top.x, Top.y - UnityEngine.Screen.height / 3f),
+                    _ => Top,
+                };
+                if (to == Top) { return Help + "\n"; }
+                Swipe(argument == "up" ? Bottom : Top, to);
+                break;
+            case "turn":
+                float speed = GameObject.Find("Player")?.GetComponent<CameraOrientation>()?.speedH ?? 2;
+                Input.gyro.rotationRateUnbiased = new Vector3(0, -Seconds(argument) / speed, 0);
+                Engine.Step();
+                Input.gyro.rotationRateUnbiased = Vector3.zero;
+                Engine.Run(0.1f);
+                break;
+            case "key":
+                if (!Enum.TryParse(argument, true, out KeyCode key)) { return Help + "\n"; }
+                Input.PressKey(key);
+                Engine.Run(0.1f);
+                break;
             case "wait":
                 Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
                 break;
@@ -60,7 +89,59 @@ public static class GameConsole {
             default:
                 return Help + "\n";
         }
-        return Screen() + Report();
+        return Screen() + Scene() + Report();
+    }
+
+    private static Vector2 Top => new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height * 0.75f);
+    private static Vector2 Bottom => new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height * 0.25f);
+
+    private static float Seconds(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    private static Touch At(Vector2 position, TouchPhase phase, Vector2 delta = default) =>
+        new Touch { position = position, phase = phase, deltaPosition = delta, deltaTime = 1f / 30f };
+
+    /// <summary>A finger put down, held still for the given time, then lifted at the same spot.</summary>
+    private static void Touch(Vector2 at, float seconds) {
+        Input.touches = new[] { At(at, TouchPhase.Began) };
+        Engine.Step();
+        for (float t = 0; t < seconds; t += 1f / 30f) {
+            Input.touches = new[] { At(at, TouchPhase.Stationary) };
+            Engine.Step();
+        }
+        Input.touches = new[] { At(at, TouchPhase.Ended) };
+        Engine.Step();
+        Input.touches = new Touch[0];
+        Engine.Run(0.1f);
+    }
+
+    private static void Swipe(Vector2 from, Vector2 to) {
+        Input.touches = new[] { At(from, TouchPhase.Began) };
+        Engine.Step();
+        Input.touches = new[] { At(to, TouchPhase.Ended, to - from) };
+        Engine.Step();
+        Input.touches = new Touch[0];
+        Engine.Run(0.1f);
+    }
+
+    /// <summary>What the 3D view shows during a run: where the player is and what is around, by distance and direction.</summary>
+    public static string Scene() {
+        GameObject player = GameObject.Find("Player");
+        Controller controller = GameObject.Find("GameManager")?.GetComponent<Controller>();
+        if (player == null || controller == null) { return ""; }
+        Transform me = player.transform;
+        var text = new StringBuilder($"-- level {controller.buildingLevel + 1}, room {controller.currentRoom} of {controller.numberOfRooms}; facing {me.eulerAngles.y:0}\u00b0\n");
+        var around = GameObject.FindGameObjectsWithTag("Enemy").Select(e => (e, e.GetComponent<Enemy>()?.isBoss == true ? e.GetComponent<Enemy>().bossType.ToString() : e.GetComponent<Enemy>()?.enemyType.ToString()))
+            .Concat(GameObject.FindGameObjectsWithTag("Pack").Select(p => (p, "pack")))
+            .Concat(GameObject.FindGameObjectsWithTag("Door").Select(d => (d, "open door")))
+            .Concat(new[] { GameObject.Find("Lift") }.Where(l => l != null).Select(l => (l, "lift")));
+        foreach ((GameObject go, string what) in around.OrderBy(a => Vector3.Distance(a.Item1.transform.position, me.position))) {
+            Vector3 d = go.transform.position - me.position;
+            float bearing = (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI) - me.eulerAngles.y;
+            bearing = ((bearing % 360) + 540) % 360 - 180;
+            string side = Math.Abs(bearing) < 5 ? "ahead" : bearing > 0 ? $"{bearing:0}\u00b0 right" : $"{-bearing:0}\u00b0 left";
+            text.AppendLine($"{what}: {new Vector3(d.x, 0, d.z).magnitude:0.0} m, {side}");
+        }
+        return text.ToString();
     }
 
     /// <summary>The active canvases: their texts, and their controls as [handle] label.</summary>
@@ -68,9 +149,14 @@ public static class GameConsole {
         var text = new StringBuilder();
         foreach (GameObject canvas in Canvases()) {
             text.AppendLine($"== {Name(canvas)} ==");
+            string pending = "";
             foreach ((string handle, GameObject go, string label) in Items(canvas.transform)) {
-                text.AppendLine((handle == null ? label : $"[{handle}] {label}").TrimEnd());
+                string line = (handle == null ? label : $"[{handle}] {label}").TrimEnd();
+                if (handle == null && line.EndsWith(":")) { pending += line + " "; continue; }
+                text.AppendLine(handle == null ? pending + line : pending.TrimEnd() + (pending.Length > 0 ? "\n" : "") + line);
+                pending = "";
             }
+            if (pending.Length > 0) { text.AppendLine(pending.TrimEnd()); }
         }
         return text.ToString();
     }

@@ -120,6 +120,7 @@ public class Controller : MonoBehaviour
                 dataManager.BossItemSlot2 = BossItem.Nothing;
                 dataManager.weaponTypeToUse = WeaponType.Revolver;
                 currentWorld = World.WorldSelector(-3);
+                FirstLiftHasBeenInstantiated = LastLiftHasBeenInstantiated = false;
                 difficulty = DifficultyLevel.Easy;
                 dataManager.healthpacksToUse = 5;
                 break;
@@ -313,7 +314,7 @@ public class Controller : MonoBehaviour
     public void InstantiateLift() //should be run before new map is generated
     {
         FirstLiftHasBeenInstantiated = true;
-        if(buildingLevel == currentWorld.Levels-1)
+        if(buildingLevel == currentWorld?.Levels-1)
         {
             LastLiftHasBeenInstantiated = true;
         }
@@ -381,7 +382,7 @@ public class Controller : MonoBehaviour
     {
         buildingLevel++;
         currentRoom = 0;
-        if(buildingLevel == currentWorld.Levels)
+        if(buildingLevel == currentWorld?.Levels)
         {
             throw new System.Exception("You royally fucked up somewhere. BuildingLevel should always be lower than world.Levels");
         }

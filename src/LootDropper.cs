@@ -60,7 +60,7 @@ public class LootDropper
 				ensuredDropDict.Add(item.Key, item.Value);
 		}
 		//remove ammo if melee
-		if(con.player.weapon is Melee)
+		if(con.dataManager.weaponTypeToUse is WeaponType.Sword or WeaponType.Spear) // the player's weapon is only made in Player.Start
 		{
 			drops.Remove(LootDrops.ammopack);
 			ensuredDropDict.Remove(LootDrops.ammopack);

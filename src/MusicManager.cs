@@ -24,15 +24,26 @@ public class MusicManager
 
 	public void SwitchToEnemiesSong()
 	{
+		SwitchTo(enemiesSong);
 	}
 	
 	public void SwitchToNoEnemiesSong()
 	{
+		SwitchTo(noEnemiesSong);
 	}
 	
 	
 	public void SwitchToBossMusic()
 	{
+		SwitchTo(bossSong);
+	}
+
+	Coroutine music;
+	void SwitchTo(AudioClip song)
+	{
+		if (music != null) controller.StopCoroutine(music);
+		source.volume = DataManager.MusicVolume;
+		music = controller.StartCoroutine(PlayMusic(song));
 	}
 	IEnumerator PlayMusic(AudioClip clip)
 	{

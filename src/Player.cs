@@ -11,6 +11,7 @@ public class Player : Actor {
 
     protected override void Start() {
         base.Start();
+        PlayerHasPickedUpLoot = false;
         soundManager = GetComponent<PlayerSoundManager>();
         soundManager.Init(data.weaponTypeToUse, controller);
         weapon = Weapon.WeaponSelect(data.weaponTypeToUse);

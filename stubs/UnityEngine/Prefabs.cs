@@ -4,6 +4,7 @@
 //
 // { "name": "X", "ui": true, "active": false, "tag": "T", "position": [x,y,z], "scale": [x,y,z],
 //   "components": { "TypeName": { "field": value } }, "children": [ ... ] }
+// A second component of a type takes a key such as "BoxCollider#2".
 // A value "@a/b:Type" refers to the object at that path below the root ("@" alone is the root) or
 // to its component of that type; a UnityEvent takes a list of ["@path:Type", "Method", argument?].
 using System;
@@ -37,8 +38,8 @@ namespace UnityEngine {
             if (e.TryGetProperty("scale", out JsonElement scale)) { go.transform.localScale = (Vector3)Convert(scale, typeof(Vector3), null); }
             if (e.TryGetProperty("components", out JsonElement components)) {
                 foreach (JsonProperty c in components.EnumerateObject()) {
-                    Type type = FindType(c.Name);
-                    Component component = go.components.FirstOrDefault(x => x.GetType() == type) ?? go.AddComponent(type);
+                    Type type = FindType(c.Name.Split('#')[0]);
+                    Component component = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.AddComponent(type);
                     fieldsToSet.Add((go, component, c.Value));
                 }
             }

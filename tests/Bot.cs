@@ -1,0 +1,64 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>Plays a run through the console's commands as a player would: clears the room, walks through the next door, takes the lift.</summary>
+public static class Bot {
+    public static Controller Controller => GameObject.Find("GameManager")?.GetComponent<Controller>();
+    public static Player Player => GameObject.Find("Player")?.GetComponent<Player>();
+
+    /// <summary>Turns the player to face a point (through the gyroscope, as the console's turn does).</summary>
+    public static void Face(Vector3 target) {
+        Vector3 d = target - Player.transform.position;
+        float bearing = (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI) - Player.transform.eulerAngles.y;
+        bearing = ((bearing % 360) + 540) % 360 - 180;
+        if (Math.Abs(bearing) > 1) { GameConsole.Do($"turn {bearing:0.#}"); }
+    }
+
+    public static float Flat(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, 0, a.z - b.z).magnitude;
+
+    /// <summary>Walks to a point, a short stretch at a time, facing it again before each.</summary>
+    public static void WalkTo(Vector3 target, float within = 0.5f) {
+        for (int i = 0; i < 40 && Player != null && Flat(target, Player.transform.position) > within; i++) {
+            Face(target);
+            float seconds = Math.Min(Flat(target, Player.transform.position) / 3f, 2f);
+            GameConsole.Do($"walk {Math.Max(seconds, 0.05f):0.00}");
+            if (Time.timeScale == 0) { GameConsole.Do("tap"); }
+        }
+    }
+
+    /// <summary>One decision: answer a tutorial panel, shoot the nearest enemy, or move on to the lift or the next door.</summary>
+    public static void Act() {
+        if (Time.timeScale == 0) {
+            string screen = GameConsole.Screen();
+            GameConsole.Do(screen.Contains(MyStrings.TutorialText.ReloadText) ? "swipe left"
+                : screen.Contains(MyStrings.TutorialText.PotionText) ? "swipe right" : "tap");
+            return;
+        }
+        Controller c = Controller;
+        GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").OrderBy(e => Flat(e.transform.position, Player.transform.position)).FirstOrDefault();
+        if (enemy != null) {
+            Face(enemy.transform.position);
+            if (Flat(enemy.transform.position, Player.transform.position) > 15) { GameConsole.Do("walk 0.5"); } else { GameConsole.Do("tap"); }
+            return;
+        }
+        GameObject lift = GameObject.Find("Lift");
+        if (lift != null) { WalkTo(lift.transform.position, 0.3f); GameConsole.Do("wait 0.2"); return; }
+        DoorScript door = UnityEngine.Object.FindObjectsOfType<DoorScript>().FirstOrDefault(d => d.roomAfterDoor == c.currentRoom + 1 && !d.isLocked);
+        if (door == null) { GameConsole.Do("wait 0.5"); return; }
+        Vector3 center = c.rooms[c.currentRoom].center;
+        Vector3 outward = Vector3.Normalize(new Vector3(door.transform.position.x - center.x, 0, door.transform.position.z - center.z));
+        WalkTo(door.transform.position - outward * 2);
+        WalkTo(door.transform.position + outward * 2.5f, 0.3f);
+    }
+
+    /// <summary>Acts until the condition holds or the run ends; true when the condition held.</summary>
+    public static bool PlayUntil(Func<bool> done, int steps = 600) {
+        for (int i = 0; i < steps; i++) {
+            if (done()) { return true; }
+            if (Controller == null || Player == null) { return done(); }
+            Act();
+        }
+        return done();
+    }
+}
