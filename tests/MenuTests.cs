@@ -151,7 +151,7 @@ public class MenuTests : GameTest {
 
         string welcome = Last("press MenuButton", "press BackButton");
 
-        Assert.Contains("Level:\n0\n1\n[CloseButton] X", welcome);
+        Assert.Contains("Level: 0\n1\n[CloseButton] X", welcome);
         Assert.DoesNotContain("PrevLevelText", Last("press CloseButton"));
     }
 }
