@@ -19,7 +19,9 @@ public static class Bot {
 
     /// <summary>Walks to a point, a short stretch at a time, facing it again before each.</summary>
     public static void WalkTo(Vector3 target, float within = 0.5f) {
+        var where = (Controller.buildingLevel, Controller.currentRoom);
         for (int i = 0; i < 40 && Player != null && Flat(target, Player.transform.position) > within; i++) {
+            if (Controller == null || (Controller.buildingLevel, Controller.currentRoom) != where) { return; }
             Face(target);
             float seconds = Math.Min(Flat(target, Player.transform.position) / 3f, 2f);
             GameConsole.Do($"walk {Math.Max(seconds, 0.05f):0.00}");

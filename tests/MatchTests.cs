@@ -18,7 +18,7 @@ public class MatchTests : GameTest {
         Last("press PlayButton", "press PracticeButton");
         Data.weaponTypeToUse = weapon;
         Data.difficultyLevel = difficulty;
-        Last("press PracticeButton");
+        Last("press PracticePlayButton");
     }
 
     [Fact]
@@ -31,6 +31,22 @@ public class MatchTests : GameTest {
 
         Assert.True(Data.settings.HasPlayedTutorial);
         Assert.Equal(1, Data.scores.deaths);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void PracticeClearsRoomsAndTakesTheLiftToTheNextLevel() {
+        StartPractice(WeaponType.Revolver);
+        Controller c = Bot.Controller;
+        Assert.Equal(PlayMode.Practice, c.playMode);
+
+        Assert.True(Bot.PlayUntil(() => c.currentRoom == 1));
+        Assert.Contains("> sound: SongsEnemies", GameConsole.Do("wait 0.5"));
+        Assert.True(Bot.PlayUntil(() => c.currentRoom == 2));
+        Assert.True(c.matchResult.enemiesKilled > 0);
+
+        Assert.True(Bot.PlayUntil(() => c.buildingLevel == 1, 3000), GameConsole.Screen() + GameConsole.Scene());
+        Assert.Equal(0, c.currentRoom);
         Assert.Empty(Engine.Errors);
     }
 }

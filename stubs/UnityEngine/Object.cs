@@ -9,6 +9,7 @@ using System.Linq;
 namespace UnityEngine {
     public class Object {
         internal bool destroyed;
+        internal bool dying;
         private string objectName;
 
         public virtual string name { get => objectName; set => objectName = value; }
