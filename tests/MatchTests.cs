@@ -49,4 +49,53 @@ public class MatchTests : GameTest {
         Assert.Equal(0, c.currentRoom);
         Assert.Empty(Engine.Errors);
     }
+
+    /// <summary>Plays into room 1 and waits there until an enemy has come within reach.</summary>
+    private static Enemy NearEnemy(float within) {
+        Assert.True(Bot.PlayUntil(() => Bot.Controller.currentRoom == 1 && GameObject.FindGameObjectsWithTag("Enemy").Any()));
+        Enemy enemy = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<Enemy>())
+            .OrderBy(e => Bot.Flat(e.transform.position, Bot.Player.transform.position)).First();
+        for (int i = 0; i < 60 && Bot.Flat(enemy.transform.position, Bot.Player.transform.position) > within; i++) {
+            Bot.Face(enemy.transform.position);
+            GameConsole.Do("wait 0.2");
+        }
+        Bot.Face(enemy.transform.position);
+        return enemy;
+    }
+
+    [Theory]
+    [InlineData(WeaponType.Revolver, "tap")]
+    [InlineData(WeaponType.Shotgun, "tap")]
+    [InlineData(WeaponType.Machinegun, "tap 0.5")]
+    [InlineData(WeaponType.Bow, "tap 1.2")]
+    [InlineData(WeaponType.Slingshot, "tap 0.7")]
+    [InlineData(WeaponType.Sword, "tap")]
+    [InlineData(WeaponType.Spear, "tap")]
+    public void EachWeaponHitsAnEnemyAndReloads(WeaponType weapon, string attack) {
+        StartPractice(weapon);
+        NearEnemy(2.5f);
+        Gun gun = Bot.Player.weapon as Gun;
+
+        GameConsole.Do(attack);
+        if (gun != null) { Assert.True(gun.BulletsLeftInMagazine < gun.stats.magazineSize); }
+        bool Hit() => Bot.Controller.matchResult.enemiesKilled > 0 || GameObject.FindGameObjectsWithTag("Enemy").Any(e => e.GetComponent<Enemy>().timesHit > 0);
+        for (int i = 0; i < 4 && !Hit(); i++) {
+            GameConsole.Do("wait 1.5");
+            if (!Hit()) { NearEnemy(2f); GameConsole.Do(attack); }
+        }
+
+        Assert.True(Hit(), $"{weapon} missed");
+        if (gun != null) {
+            GameConsole.Do("wait 3");
+            int ammo = gun.AmmoLeft + gun.BulletsLeftInMagazine;
+            if (gun.BulletsLeftInMagazine == gun.stats.magazineSize) { GameConsole.Do(attack); }
+            GameConsole.Do("swipe left");
+            GameConsole.Do("wait 3.5");
+            Assert.Equal(gun.stats.magazineSize, gun.BulletsLeftInMagazine);
+            Assert.True(gun.AmmoLeft + gun.BulletsLeftInMagazine <= ammo);
+        } else {
+            Assert.Equal("\u221e", Bot.Player.weapon.AmmoText());
+        }
+        Assert.Empty(Engine.Errors);
+    }
 }
