@@ -18,7 +18,7 @@ public class MatchTests : GameTest {
         Last("press PlayButton", "press PracticeButton");
         Data.weaponTypeToUse = weapon;
         Data.difficultyLevel = difficulty;
-        Last("press PracticePlayButton");
+        Last("press PlusButton", "press PlusButton", "press PracticePlayButton");
     }
 
     [Fact]
@@ -97,5 +97,114 @@ public class MatchTests : GameTest {
             Assert.Equal("\u221e", Bot.Player.weapon.AmmoText());
         }
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void KillCountsInTheMatchResultAndDropsLootThatIsPickedUp() {
+        StartPractice(WeaponType.Revolver);
+        Data.BossItemSlot1 = BossItem.DedunsTrinket;
+        Controller c = Bot.Controller;
+
+        Assert.True(Bot.PlayUntil(() => c.matchResult.enemiesKilled == 1));
+
+        Assert.Equal(1, c.matchResult.corpsesKilled);
+        Assert.True(c.matchResult.xpGained > 0 && c.matchResult.scorePoints > 0);
+        GameObject pack = GameObject.Find("Pack");
+        Assert.NotNull(pack);
+        LootDrops type = pack.GetComponent<Pack>().type;
+        var gun = (Gun)Bot.Player.weapon;
+        (int ammo, int packs, int coins) = (gun.AmmoLeft, Bot.Player.HealthpackNumber, c.matchResult.coinsCollected);
+
+        Bot.WalkTo(pack.transform.position, 0.2f);
+
+        Assert.True(pack == null);
+        Assert.True(type switch {
+            LootDrops.ammopack => gun.AmmoLeft > ammo,
+            LootDrops.healthpack => Bot.Player.HealthpackNumber == packs + 1,
+            _ => c.matchResult.coinsCollected > coins,
+        }, type.ToString());
+    }
+
+    [Fact]
+    public void SwipeRightHealsWithAHealthPack() {
+        StartPractice(WeaponType.Revolver);
+        NearEnemy(2f);
+        for (int i = 0; i < 40 && Bot.Player.Health > 80; i++) { GameConsole.Do("wait 0.5"); }
+        int health = Bot.Player.Health, packs = Bot.Player.HealthpackNumber;
+        Assert.True(health <= 80 && packs > 0);
+
+        string screen = GameConsole.Do("swipe right");
+
+        Assert.Contains("> sound: PlayerUseHealthpack", screen);
+        Assert.Equal(packs - 1, Bot.Player.HealthpackNumber);
+        Assert.True(Bot.Player.Health >= health + 20 - 10);
+    }
+
+    [Fact]
+    public void DeathShowsTheLoseScreenAndSavesTheScore() {
+        StartPractice(WeaponType.Revolver, DifficultyLevel.Hard);
+        NearEnemy(2f);
+        string screen = "";
+        for (int i = 0; i < 120 && !screen.Contains("== LoseCanvas =="); i++) { screen = GameConsole.Do("wait 1"); }
+
+        Assert.Contains("== LoseCanvas ==", screen);
+        Assert.Contains("> sound: PlayerDeath", screen);
+        screen = GameConsole.Do("wait 3");
+        Assert.Contains("Enemies killed: 0", screen);
+        Assert.Null(GameObject.Find("GameManager"));
+        Assert.Equal(1, Data.scores.deaths);
+        Assert.Contains("== WelcomeCanvas ==", GameConsole.Do("press BackButton"));
+
+        Boot();
+        Assert.Equal(1, Data.scores.deaths);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void MapForASeedIsAChainOfTouchingRooms() {
+        StartPractice(WeaponType.Revolver);
+        Controller c = Bot.Controller;
+
+        var first = MapGenerator.GenerateMap(8, 1234, c, 20).Select(r => r.center).ToList();
+        var again = MapGenerator.GenerateMap(8, 1234, c, 20).Select(r => r.center).ToList();
+
+        Assert.Equal(first, again);
+        Assert.Equal(9, first.Count);
+        Assert.Equal(Vector3.zero, first[0]);
+        Assert.Equal(first.Count, first.Distinct().Count());
+        for (int i = 1; i < first.Count; i++) { Assert.Equal(40, Vector3.Distance(first[i], first[i - 1]), 3); }
+    }
+
+    [Fact]
+    public void EnemiesSpawnAwayFromThePlayerInsideTheRoom() {
+        StartPractice(WeaponType.Revolver, DifficultyLevel.Hard);
+        Controller c = Bot.Controller;
+        Assert.Equal(20 - 1 - 2 * 2, c.radiusOfNoSpawn);
+
+        for (int i = 0; i < 200; i++) {
+            Vector3 spot = c.GetPositionAwayFromPlayer();
+            Assert.True(c.CheckIfPositionIsInRoom(spot), spot.ToString());
+            Assert.True(Vector3.Distance(spot, Bot.Player.transform.position) >= c.radiusOfNoSpawn - 0.01f, spot.ToString());
+        }
+    }
+
+    [Fact]
+    public void ScorePointsAreMultipliedByTheWeapon() {
+        StartPractice(WeaponType.Bow);
+        Bot.Controller.GainScorePoints(10);
+        Assert.Equal(20, Bot.Controller.matchResult.scorePoints);
+    }
+
+    [Fact]
+    public void DedunsTrinketMakesEveryKillDropLoot() {
+        StartPractice(WeaponType.Revolver);
+        GameConsole.Do("wait 0.2");
+        LootDropper loot = Bot.Controller.lootDropper;
+        int Drops() { for (int i = 0; i < 100; i++) { loot.DropLoot(new Vector3(5, 1, 5), false); } return GameObject.FindGameObjectsWithTag("Pack").Length; }
+
+        int without = Drops();
+        Assert.InRange(without, 50, 99);
+        Data.BossItemSlot2 = BossItem.DedunsTrinket;
+        Assert.Equal(without + 100, Drops());
     }
 }

@@ -50,7 +50,7 @@ namespace UnityEngine {
             return (transform.position - half, transform.position + half);
         }
 
-        /// <summary>Moves at speed (units a second) along the ground, sliding along what it meets.</summary>
+        /// <summary>Moves at speed (units a second) along the ground, sliding along what it meets, and falls onto what is below.</summary>
         public bool SimpleMove(Vector3 speed) {
             Vector3 start = transform.position;
             Vector3 step = new Vector3(speed.x, 0, speed.z) * Time.deltaTime;
@@ -58,6 +58,7 @@ namespace UnityEngine {
                 TryMove(new Vector3(step.x, 0, 0));
                 TryMove(new Vector3(0, 0, step.z));
             }
+            for (float fall = 9.81f * Time.deltaTime; fall > 0.01f && !TryMove(new Vector3(0, -fall, 0)); fall /= 2) { }
             velocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
             return true;
         }
