@@ -89,6 +89,7 @@ public static class GameConsole {
             default:
                 return Help + "\n";
         }
+        Engine.Step();
         return Screen() + Scene() + Report();
     }
 

@@ -1253,6 +1253,7 @@ public class CanvasManager : MonoBehaviour
             if (dataManager.HasBossItem(BossItem.JadePendant))
             {
                 matchResult.coinsCollected = 0;
+                dataManager.things.AddBossItem(matchResult.bossItemsGotten);
                 lose_SpoilsOfWar.UpdateSoWText(matchResult.bossItemsGotten);
             }
             else
@@ -1413,6 +1414,8 @@ public class CanvasManager : MonoBehaviour
 
         gameCompleted_svContentRect.sizeDelta = new Vector2(gameCompleted_svContentRect.sizeDelta.x,
             sowYPos + _sowRect.rect.height + 50.0f);
+
+        dataManager.SaveScore(matchResult);
     }
 
     void UpdateScoreboardText()

@@ -15,13 +15,25 @@ public static class Bot {
         if (Math.Abs(bearing) > 1) { GameConsole.Do($"turn {bearing:0.#}"); }
     }
 
+    /// <summary>The touch that fires the player's weapon: the machine gun fires while held, bows shoot when released after charging.</summary>
+    public static string Attack => Player.weapon.weaponType switch {
+        WeaponType.Machinegun => "tap 0.5",
+        WeaponType.Bow => "tap 1.1",
+        WeaponType.Slingshot => "tap 0.6",
+        _ => "tap",
+    };
+
     public static float Flat(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, 0, a.z - b.z).magnitude;
 
-    /// <summary>Walks to a point, a short stretch at a time, facing it again before each.</summary>
+    /// <summary>Hurt, or an enemy close by: time to stop walking and fight or heal.</summary>
+    private static bool Threatened => Time.timeScale > 0 && (Player.Health < 80
+        || GameObject.FindGameObjectsWithTag("Enemy").Any(e => Flat(e.transform.position, Player.transform.position) < 6));
+
+    /// <summary>Walks to a point, a short stretch at a time, facing it again before each, until it arrives or is threatened.</summary>
     public static void WalkTo(Vector3 target, float within = 0.5f) {
         var where = (Controller.buildingLevel, Controller.currentRoom);
         for (int i = 0; i < 40 && Player != null && Flat(target, Player.transform.position) > within; i++) {
-            if (Controller == null || (Controller.buildingLevel, Controller.currentRoom) != where) { return; }
+            if (Controller == null || (Controller.buildingLevel, Controller.currentRoom) != where || Threatened) { return; }
             Face(target);
             float seconds = Math.Min(Flat(target, Player.transform.position) / 3f, 2f);
             GameConsole.Do($"walk {Math.Max(seconds, 0.05f):0.00}");
@@ -29,7 +41,7 @@ public static class Bot {
         }
     }
 
-    /// <summary>One decision: answer a tutorial panel, shoot the nearest enemy, or move on to the lift or the next door.</summary>
+    /// <summary>One decision: answer a tutorial panel, heal, pick up loot, shoot the nearest enemy, or move on to the lift or the next door.</summary>
     public static void Act() {
         if (Time.timeScale == 0) {
             string screen = GameConsole.Screen();
@@ -38,10 +50,15 @@ public static class Bot {
             return;
         }
         Controller c = Controller;
+        if (Player.Health < 80 && Player.HealthpackNumber > 0) { GameConsole.Do("swipe right"); }
         GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").OrderBy(e => Flat(e.transform.position, Player.transform.position)).FirstOrDefault();
+        GameObject pack = GameObject.FindGameObjectsWithTag("Pack").OrderBy(p => Flat(p.transform.position, Player.transform.position)).FirstOrDefault();
+        bool outOfAmmo = Player.weapon is Gun gun && gun.AmmoLeft + gun.BulletsLeftInMagazine == 0;
+        if (pack != null && (enemy == null || outOfAmmo)) { WalkTo(pack.transform.position, 0.2f); return; }
         if (enemy != null) {
             Face(enemy.transform.position);
-            if (Flat(enemy.transform.position, Player.transform.position) > 15) { GameConsole.Do("walk 0.5"); } else { GameConsole.Do("tap"); }
+            float reach = Player.weapon is Melee ? 4 : 15;
+            if (Flat(enemy.transform.position, Player.transform.position) > reach) { GameConsole.Do(reach < 15 ? "walk 0.3" : "walk 0.5"); } else { GameConsole.Do(Attack); }
             return;
         }
         GameObject lift = GameObject.Find("Lift");

@@ -50,13 +50,17 @@ namespace UnityEngine {
             return (transform.position - half, transform.position + half);
         }
 
-        /// <summary>Moves at speed (units a second) along the ground, sliding along what it meets, and falls onto what is below.</summary>
+        /// <summary>Moves at speed (units a second) along the ground, sliding along what it meets (it can always leave what it already overlaps), and stands on what is below.</summary>
         public bool SimpleMove(Vector3 speed) {
             Vector3 start = transform.position;
             Vector3 step = new Vector3(speed.x, 0, speed.z) * Time.deltaTime;
             if (!TryMove(step)) {
                 TryMove(new Vector3(step.x, 0, 0));
                 TryMove(new Vector3(0, 0, step.z));
+            }
+            foreach (Collider ground in Physics.Colliders().Where(g => !g.isTrigger && g != this && !Physics.Related(this, g))) {
+                var (low, high) = (Bounds(), Physics.BoundsOf(ground));
+                if (Physics.Overlap(low, high) && high.max.y <= transform.position.y) { transform.position += new Vector3(0, high.max.y - low.min.y + 0.001f, 0); }
             }
             for (float fall = 9.81f * Time.deltaTime; fall > 0.01f && !TryMove(new Vector3(0, -fall, 0)); fall /= 2) { }
             velocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
@@ -65,12 +69,12 @@ namespace UnityEngine {
 
         private bool TryMove(Vector3 step) {
             if (step == Vector3.zero) { return false; }
-            var (min, max) = Bounds();
-            min += step;
-            max += step;
+            var now = Bounds();
+            var (min, max) = (now.min + step, now.max + step);
             foreach (Collider other in Physics.Colliders()) {
                 if (other.isTrigger || other == this || Physics.Related(this, other)) { continue; }
-                if (Physics.Overlap((min, max), other.Bounds())) { return false; }
+                var theirs = Physics.BoundsOf(other);
+                if (Physics.Overlap((min, max), theirs) && (step.y < 0 || !Physics.Overlap(now, theirs))) { return false; }
             }
             transform.position += step;
             return true;
@@ -103,7 +107,7 @@ namespace UnityEngine {
             Vector3 dir = Vector3.Normalize(direction);
             var hits = new List<RaycastHit>();
             foreach (Collider c in Colliders()) {
-                var (min, max) = c.Bounds();
+                var (min, max) = BoundsOf(c);
                 float? t = Entry(origin, dir, min, max);
                 if (t is float d && d <= maxDistance) {
                     Rigidbody body = c.gameObject.GetComponent<Rigidbody>();
@@ -131,8 +135,27 @@ namespace UnityEngine {
             return inside || near > far ? null : near;
         }
 
-        internal static IEnumerable<Collider> Colliders() =>
-            Engine.ActiveObjects().SelectMany(go => go.components.OfType<Collider>()).Where(c => !c.destroyed);
+        private static readonly Dictionary<Collider, (Vector3, Vector3)> still = new Dictionary<Collider, (Vector3, Vector3)>();
+        private static List<Collider> colliders = new List<Collider>();
+        private static int collidersFrame = -1;
+
+        /// <summary>The active colliders, gathered once a frame (one made during the frame takes part from the next).</summary>
+        internal static IEnumerable<Collider> Colliders() {
+            if (collidersFrame != Engine.frame) {
+                colliders = Engine.ActiveObjects().SelectMany(go => go.components.OfType<Collider>()).ToList();
+                collidersFrame = Engine.frame;
+                still.Clear();
+            }
+            return colliders.Where(c => !c.destroyed && c.gameObject.activeInHierarchy);
+        }
+
+        /// <summary>A collider's box; one without a body does not move, so its box is kept for the frame.</summary>
+        internal static (Vector3 min, Vector3 max) BoundsOf(Collider c) {
+            if (c.HasBody) { return c.Bounds(); }
+            Colliders();
+            if (!still.TryGetValue(c, out var box)) { still[c] = box = c.Bounds(); }
+            return box;
+        }
 
         internal static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b) =>
             a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
@@ -152,7 +175,7 @@ namespace UnityEngine {
                 body.transform.position += body.velocity * Time.deltaTime;
             }
             List<Collider> all = Colliders().ToList();
-            var bounds = all.ToDictionary(c => c, c => c.Bounds());
+            var bounds = all.ToDictionary(c => c, BoundsOf);
             var now = new HashSet<(Collider, Collider)>();
             foreach (Collider a in all.Where(c => c.HasBody)) {
                 foreach (Collider b in all) {
