@@ -58,7 +58,9 @@ public static class Bot {
         if (enemy != null) {
             Face(enemy.transform.position);
             float reach = Player.weapon is Melee ? 4 : 15;
-            if (Flat(enemy.transform.position, Player.transform.position) > reach) { GameConsole.Do(reach < 15 ? "walk 0.3" : "walk 0.5"); } else { GameConsole.Do(Attack); }
+            if (Flat(enemy.transform.position, Player.transform.position) > reach) { GameConsole.Do(reach < 15 ? "walk 0.3" : "walk 0.5"); }
+            else if (enemy.transform.position.y > 1.5f) { GameConsole.Do("wait 0.3"); } // still in the air after spawning: no shot reaches it
+            else { GameConsole.Do(Attack); }
             return;
         }
         GameObject lift = GameObject.Find("Lift");

@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>Story runs: the two temples, their bosses, keep going or leave, and the boss items.</summary>
 public class StoryTests : GameTest {
     /// <summary>Starts a story run from the adventure panel, with 30 health packs and the given items equipped.</summary>
-    private static void StartStory(WeaponType weapon, BossItem slot1 = BossItem.Nothing, BossItem slot2 = BossItem.Nothing) {
+    private static void StartStory(WeaponType weapon, BossItem slot1 = BossItem.Nothing, BossItem slot2 = BossItem.Nothing, int healthPacks = 30) {
         Boot();
         Data.settings.HasPlayedTutorial = true;
         Data.things.AddWeapon(weapon);
@@ -17,7 +17,7 @@ public class StoryTests : GameTest {
         Data.weaponTypeToUse = weapon;
         Data.BossItemSlot1 = slot1;
         Data.BossItemSlot2 = slot2;
-        for (int i = 0; i < 30; i++) { GameConsole.Do("press PlusButton"); }
+        for (int i = 0; i < healthPacks; i++) { GameConsole.Do("press PlusButton"); }
         GameConsole.Do("press StoryPlayButton");
     }
 
@@ -56,5 +56,94 @@ public class StoryTests : GameTest {
         Assert.True(item || Data.things.coins >= 1000, "no boss loot");
         Assert.Contains(WeaponType.Revolver, Data.things.weaponsThePlayerHas);
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void KeepGoingPlaysTheSecondTempleToTheBasiliskAndTheCompletedGameIsSaved() {
+        StartStory(WeaponType.Machinegun, BossItem.DedunsTrinket);
+        PlayToCerberus();
+
+        GameConsole.Do("press KeepGoingButton");
+        Assert.Equal(2, Bot.Controller.currentWorld.WorldNumber);
+        Assert.True(Bot.Controller.keptGoing);
+        Assert.True(Bot.PlayUntil(() => GameObject.FindGameObjectsWithTag("Enemy").Any(e => e.GetComponent<Enemy>()?.bossType == BossType.Basilisk), 4000), GameConsole.Screen());
+        Assert.True(GameObject.FindGameObjectsWithTag("Enemy").Count(e => e.GetComponent<BasiliskBodyParts>() != null) > 10);
+        Assert.True(Bot.PlayUntil(() => Showing("GameCompletedCanvas"), 2000), GameConsole.Screen() + GameConsole.Scene());
+        GameConsole.Do("wait 2");
+
+        Assert.Equal((1, 1, 1), (Data.scores.cerberusKilled, Data.scores.basiliskKilled, Data.scores.deaths));
+        Assert.True(Data.things.coins > 100);
+        Assert.Empty(Engine.Errors);
+    }
+
+    /// <summary>Walks into room 1 and lets its enemies win.</summary>
+    private static string DieInRoomOne() {
+        Assert.True(Bot.PlayUntil(() => Bot.Controller.currentRoom == 1));
+        string screen = "";
+        for (int i = 0; i < 200 && !screen.Contains("== LoseCanvas =="); i++) { screen = GameConsole.Do("wait 1"); }
+        return screen + GameConsole.Do("wait 2");
+    }
+
+    [Fact]
+    public void DyingLosesTheWeaponAndTheEquippedItems() {
+        StartStory(WeaponType.Revolver, BossItem.KaalsLocket, BossItem.DedunsTrinket, healthPacks: 0);
+        Data.things.coins = 300;
+
+        string lose = DieInRoomOne();
+
+        Assert.Contains("Items lost", lose);
+        Assert.Contains("Revolver\nKa'al's Locket\nDedun's Trinket", lose);
+        Assert.DoesNotContain(WeaponType.Revolver, Data.things.weaponsThePlayerHas);
+        Assert.Empty(Data.things.bossItemsThePlayerHas);
+        Assert.True(Data.things.coins >= 300);
+    }
+
+    [Fact]
+    public void DyingWithTheJadePendantKeepsTheItemsButNotTheCoins() {
+        StartStory(WeaponType.Revolver, BossItem.JadePendant, BossItem.KaalsLocket, healthPacks: 0);
+        Data.things.coins = 300;
+
+        string lose = DieInRoomOne();
+
+        Assert.Contains("Legendary items found", lose);
+        Assert.Equal(300, Data.things.coins);
+        Assert.Contains(WeaponType.Revolver, Data.things.weaponsThePlayerHas);
+        Assert.Equal(new[] { BossItem.JadePendant, BossItem.KaalsLocket }, Data.things.bossItemsThePlayerHas.Keys.OrderBy(k => k));
+    }
+
+    [Fact]
+    public void IxtabsNecklaceTurnsThreeSwipesRightIntoTheEnd() {
+        StartStory(WeaponType.Revolver, BossItem.IxtabsNecklace, healthPacks: 3);
+        Assert.Equal(0, Data.healthpacksToUse);
+        GameConsole.Do("wait 0.5");
+
+        GameConsole.Do("swipe right");
+        GameConsole.Do("swipe right");
+        GameConsole.Do("walk 0.2");
+        Assert.Contains("> sound: Ixtabs1", GameConsole.Do("swipe right"));
+        Assert.NotNull(Bot.Controller);
+        Assert.Contains("> sound: Ixtabs2", GameConsole.Do("swipe right"));
+        string end = GameConsole.Do("swipe right") + GameConsole.Do("wait 2");
+
+        Assert.Contains("> sound: Ixtabs3", end);
+        Assert.Contains("== LoseCanvas ==", end);
+        Assert.Null(Bot.Controller);
+        Assert.Equal(1, Data.things.bossItemsThePlayerHas[BossItem.IxtabsNecklace]);
+        Assert.Contains(WeaponType.Revolver, Data.things.weaponsThePlayerHas);
+    }
+
+    [Fact]
+    public void EachBossDropsOnlyItsOwnItemsOrCoins() {
+        StartStory(WeaponType.Revolver);
+        GameConsole.Do("wait 0.2");
+        Controller c = Bot.Controller;
+        for (int i = 0; i < 50; i++) { c.lootDropper.DropBossItem(BossType.Cerberus); }
+        var cerberus = c.matchResult.bossItemsGotten.ToList();
+        for (int i = 0; i < 50; i++) { c.lootDropper.DropBossItem(BossType.Basilisk); }
+        var basilisk = c.matchResult.bossItemsGotten.Skip(cerberus.Count).ToList();
+
+        Assert.Equal(new[] { BossItem.IxtabsNecklace, BossItem.KaalsLocket }, cerberus.Distinct().OrderBy(b => b));
+        Assert.Equal(new[] { BossItem.JadePendant, BossItem.DedunsTrinket }, basilisk.Distinct().OrderBy(b => b));
+        Assert.Equal(1000 * (100 - cerberus.Count - basilisk.Count), c.matchResult.coinsCollected);
     }
 }
