@@ -945,7 +945,7 @@ public class CanvasManager : MonoBehaviour
                     bossElementList.Add(new BlindCanvasElement(MyStrings.UIStrings.Back,
                         () => { BlindChangeCanvas(CanvasEnum.codex); }
                         ));
-                    var bossItemElementList = System.Enum.GetValues(typeof(BossItem)).Cast<BossItem>().Select
+                    var bossItemElementList = System.Enum.GetValues(typeof(BossItem)).Cast<BossItem>().Where(item => item != BossItem.Nothing).Select
                         (item => new BlindCanvasElement(MyStrings.BossItemTranslator(item),
                         () =>
                         {
@@ -986,7 +986,7 @@ public class CanvasManager : MonoBehaviour
                         new BlindCanvasElement(MyStrings.UIStrings.Play, () => BlindChangeCanvas(CanvasEnum.blindStoryPanel)),
                         new BlindCanvasElement(MyStrings.UIStrings.Practice, () => BlindChangeCanvas(CanvasEnum.blindPracticePanel)),
                         new BlindCanvasElement(MyStrings.UIStrings.Tutorial, () => Play(PlayMode.Tutorial)),
-                        new BlindCanvasElement(MyStrings.UIStrings.Back, () => BlindChangeCanvas(CanvasEnum.playSelect)),
+                        new BlindCanvasElement(MyStrings.UIStrings.Back, () => BlindChangeCanvas(CanvasEnum.welcome)),
                     };
                     blindCanvasManager.ChangeOptionList(buttonList);
                     break;
@@ -1162,7 +1162,7 @@ public class CanvasManager : MonoBehaviour
             (item => new BlindCanvasElement(MyStrings.BuyableTranslator(item) + ' ' + StoreManager.PriceTable[item],
             () =>
             {
-                dataManager.Bought(item);
+                if (dataManager.things.coins >= StoreManager.PriceTable[item]) dataManager.Bought(item);
                 blindCanvasManager.ChangeOptionList(BuyableElementList());
             }
             )).ToList();
@@ -1179,15 +1179,14 @@ public class CanvasManager : MonoBehaviour
             (item => new BlindCanvasElement(MyStrings.BuyableTranslator(item),
             () =>
             {
-                dataManager.Bought(item);
                 blindCanvasManager.ChangeOptionList(ItemElementList());
             }
             )).ToList();
         itemElementList.Insert(0, new BlindCanvasElement(MyStrings.BuyableTranslator(Buyable.HealthPacks) + ' ' + dataManager.things.healthpackNumber,
             () =>
             {
-                dataManager.Bought(Buyable.HealthPacks);
-                blindCanvasManager.ChangeOptionList(itemElementList);
+                if (dataManager.things.coins >= StoreManager.PriceTable[Buyable.HealthPacks]) dataManager.Bought(Buyable.HealthPacks);
+                blindCanvasManager.ChangeOptionList(ItemElementList());
             }
             ));
         itemElementList.Add(new BlindCanvasElement(MyStrings.UIStrings.Back,

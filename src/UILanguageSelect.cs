@@ -90,7 +90,7 @@ public class UILanguageSelect : UnityEngine.MonoBehaviour
         DataManager.language = Lang;
         Translator.Instance.SetLanguage(DataManager.language);
         
-        LanguageChangedEvent();
+        LanguageChangedEvent?.Invoke();
     }
 
     
