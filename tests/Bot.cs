@@ -53,12 +53,13 @@ public static class Bot {
         if (Player.Health < 80 && Player.HealthpackNumber > 0) { GameConsole.Do("swipe right"); }
         GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").OrderBy(e => Flat(e.transform.position, Player.transform.position)).FirstOrDefault();
         GameObject pack = GameObject.FindGameObjectsWithTag("Pack").OrderBy(p => Flat(p.transform.position, Player.transform.position)).FirstOrDefault();
-        bool outOfAmmo = Player.weapon is Gun gun && gun.AmmoLeft + gun.BulletsLeftInMagazine == 0;
-        if (pack != null && (enemy == null || outOfAmmo)) { WalkTo(pack.transform.position, 0.2f); return; }
+        bool lowOnAmmo = Player.weapon is Gun gun && gun.AmmoLeft + gun.BulletsLeftInMagazine < gun.stats.maxAmmo / 3;
+        if (pack != null && enemy == null) { WalkTo(pack.transform.position, 0.2f); return; }
+        if (pack != null && lowOnAmmo) { Face(pack.transform.position); GameConsole.Do("walk 0.5"); return; }
         if (enemy != null) {
             Face(enemy.transform.position);
-            float reach = Player.weapon is Melee ? 4 : 15;
-            if (Flat(enemy.transform.position, Player.transform.position) > reach) { GameConsole.Do(reach < 15 ? "walk 0.3" : "walk 0.5"); }
+            float reach = Player.weapon is Melee ? 4 : 10;
+            if (Flat(enemy.transform.position, Player.transform.position) > reach) { GameConsole.Do(reach < 10 ? "walk 0.3" : "walk 0.5"); }
             else if (enemy.transform.position.y > 1.5f) { GameConsole.Do("wait 0.3"); } // still in the air after spawning: no shot reaches it
             else { GameConsole.Do(Attack); }
             return;
@@ -73,11 +74,15 @@ public static class Bot {
         WalkTo(door.transform.position + outward * 2.5f, 0.3f);
     }
 
-    /// <summary>Acts until the condition holds or the run ends; true when the condition held.</summary>
+    /// <summary>Acts until the condition holds or the run ends (or stands still: no new room or kill in 300 steps); true when the condition held.</summary>
     public static bool PlayUntil(Func<bool> done, int steps = 600) {
-        for (int i = 0; i < steps; i++) {
+        var progress = (0, 0, 0, 0);
+        for (int i = 0, still = 0; i < steps && still < 300; i++) {
             if (done()) { return true; }
             if (Controller == null || Player == null) { return done(); }
+            var now = (Controller.currentWorld?.WorldNumber ?? 0, Controller.buildingLevel, Controller.currentRoom, Controller.matchResult.enemiesKilled);
+            still = now == progress ? still + 1 : 0;
+            progress = now;
             Act();
         }
         return done();

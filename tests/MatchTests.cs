@@ -207,4 +207,17 @@ public class MatchTests : GameTest {
         Data.BossItemSlot2 = BossItem.DedunsTrinket;
         Assert.Equal(without + 100, Drops());
     }
+
+    [Fact]
+    public void MeleePlayersGetNoAmmoPacks() {
+        StartPractice(WeaponType.Sword);
+        Data.BossItemSlot1 = BossItem.DedunsTrinket;
+        GameConsole.Do("wait 0.2");
+
+        for (int i = 0; i < 60; i++) { Bot.Controller.lootDropper.DropLoot(new Vector3(5, 1, 5), false); }
+
+        var types = GameObject.FindGameObjectsWithTag("Pack").Select(p => p.GetComponent<Pack>().type).ToList();
+        Assert.Equal(60, types.Count);
+        Assert.DoesNotContain(LootDrops.ammopack, types);
+    }
 }
