@@ -42,7 +42,6 @@ namespace UnityEngine {
         public static Vector3 right => new Vector3(1, 0, 0);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-        internal Vector3 normalized => Normalize(this);
 
         public static Vector3 Normalize(Vector3 value) {
             float m = value.magnitude;
