@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -6,11 +7,15 @@ using UnityEngine;
 public static class Bot {
     public static Controller Controller => GameObject.Find("GameManager")?.GetComponent<Controller>();
     public static Player Player => GameObject.Find("Player")?.GetComponent<Player>();
+    /// <summary>Packs that the bot walked at without getting nearer (something stands in the way): not tried again this run.</summary>
+    private static readonly HashSet<GameObject> unreachable = new HashSet<GameObject>();
 
     /// <summary>Turns the player to face a point (through the gyroscope, as the console's turn does).</summary>
     public static void Face(Vector3 target) {
-        Vector3 d = target - Player.transform.position;
-        float bearing = (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI) - Player.transform.eulerAngles.y;
+        Player player = Player;
+        if (player == null) { return; }
+        Vector3 d = target - player.transform.position;
+        float bearing = (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI) - player.transform.eulerAngles.y;
         bearing = ((bearing % 360) + 540) % 360 - 180;
         if (Math.Abs(bearing) > 1) { GameConsole.Do($"turn {bearing:0.#}"); }
     }
@@ -26,17 +31,25 @@ public static class Bot {
     public static float Flat(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, 0, a.z - b.z).magnitude;
 
     /// <summary>Hurt, or an enemy close by: time to stop walking and fight or heal.</summary>
-    private static bool Threatened => Time.timeScale > 0 && (Player.Health < 80
-        || GameObject.FindGameObjectsWithTag("Enemy").Any(e => Flat(e.transform.position, Player.transform.position) < 6));
+    private static bool Threatened(Player player) => Time.timeScale > 0 && (player.Health < 80
+        || GameObject.FindGameObjectsWithTag("Enemy").Any(e => Flat(e.transform.position, player.transform.position) < 6));
 
-    /// <summary>Walks to a point, a short stretch at a time, facing it again before each, until it arrives or is threatened.</summary>
-    public static void WalkTo(Vector3 target, float within = 0.5f) {
-        var where = (Controller.buildingLevel, Controller.currentRoom);
-        for (int i = 0; i < 40 && Player != null && Flat(target, Player.transform.position) > within; i++) {
-            if (Controller == null || (Controller.buildingLevel, Controller.currentRoom) != where || Threatened) { return; }
+    /// <summary>Walks to a point, a short stretch at a time, facing it again before each, until it arrives, is threatened,
+    /// the run or room ends, or it has got no nearer for three seconds of frames; false when it gave up so.</summary>
+    public static bool WalkTo(Vector3 target, float within = 0.5f) {
+        Controller c = Controller;
+        var where = (c?.buildingLevel, c?.currentRoom);
+        float nearest = float.MaxValue;
+        for (int since = Engine.Frame; ; ) {
+            Player player = Player;
+            c = Controller;
+            if (player == null || c == null || (c.buildingLevel, c.currentRoom) != where || Threatened(player)) { return true; }
+            float left = Flat(target, player.transform.position);
+            if (left <= within) { return true; }
+            if (left < nearest - 0.1f) { (nearest, since) = (left, Engine.Frame); }
+            else if (Engine.Frame - since > 90) { return false; }
             Face(target);
-            float seconds = Math.Min(Flat(target, Player.transform.position) / 3f, 2f);
-            GameConsole.Do($"walk {Math.Max(seconds, 0.05f):0.00}");
+            GameConsole.Do($"walk {Math.Max(Math.Min(left / 3f, 2f), 0.05f):0.00}");
             if (Time.timeScale == 0) { GameConsole.Do("tap"); }
         }
     }
@@ -51,15 +64,20 @@ public static class Bot {
         }
         Controller c = Controller;
         if (Player.Health < 80 && Player.HealthpackNumber > 0) { GameConsole.Do("swipe right"); }
-        GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").OrderBy(e => Flat(e.transform.position, Player.transform.position)).FirstOrDefault();
-        GameObject pack = GameObject.FindGameObjectsWithTag("Pack").OrderBy(p => Flat(p.transform.position, Player.transform.position)).FirstOrDefault();
-        bool lowOnAmmo = Player.weapon is Gun gun && gun.AmmoLeft + gun.BulletsLeftInMagazine < gun.stats.maxAmmo / 3;
-        if (pack != null && enemy == null) { WalkTo(pack.transform.position, 0.2f); return; }
+        Player player = Player;
+        if (player == null) { return; }
+        GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").OrderBy(e => e.transform.position.y > 1.5f)
+            .ThenBy(e => Flat(e.transform.position, player.transform.position)).FirstOrDefault();
+        GameObject pack = GameObject.FindGameObjectsWithTag("Pack").Where(p => !unreachable.Contains(p))
+            .OrderBy(p => Flat(p.transform.position, player.transform.position)).FirstOrDefault();
+        bool lowOnAmmo = player.weapon is Gun gun && gun.AmmoLeft + gun.BulletsLeftInMagazine < gun.stats.maxAmmo / 3;
+        if (pack != null && enemy == null) { if (!WalkTo(pack.transform.position, 0.2f)) { unreachable.Add(pack); } return; }
         if (pack != null && lowOnAmmo) { Face(pack.transform.position); GameConsole.Do("walk 0.5"); return; }
         if (enemy != null) {
             Face(enemy.transform.position);
-            float reach = Player.weapon is Melee ? 4 : 10;
-            if (Flat(enemy.transform.position, Player.transform.position) > reach) { GameConsole.Do(reach < 10 ? "walk 0.3" : "walk 0.5"); }
+            if (Player == null || enemy == null) { return; }
+            float reach = player.weapon is Melee ? 4 : 10;
+            if (Flat(enemy.transform.position, player.transform.position) > reach) { GameConsole.Do(reach < 10 ? "walk 0.3" : "walk 0.5"); }
             else if (enemy.transform.position.y > 1.5f) { GameConsole.Do("wait 0.3"); } // still in the air after spawning: no shot reaches it
             else { GameConsole.Do(Attack); }
             return;
@@ -74,15 +92,16 @@ public static class Bot {
         WalkTo(door.transform.position + outward * 2.5f, 0.3f);
     }
 
-    /// <summary>Acts until the condition holds or the run ends (or stands still: no new room or kill in 300 steps); true when the condition held.</summary>
+    /// <summary>Acts until the condition holds or the run ends (or stands still: no new room, kill or pack taken in two minutes of frames); true when the condition held.</summary>
     public static bool PlayUntil(Func<bool> done, int steps = 600) {
-        var progress = (0, 0, 0, 0);
-        for (int i = 0, still = 0; i < steps && still < 300; i++) {
+        unreachable.Clear();
+        var progress = (0, 0, 0, 0, 0);
+        for (int i = 0, since = Engine.Frame; i < steps && Engine.Frame - since < 3600; i++) {
             if (done()) { return true; }
-            if (Controller == null || Player == null) { return done(); }
-            var now = (Controller.currentWorld?.WorldNumber ?? 0, Controller.buildingLevel, Controller.currentRoom, Controller.matchResult.enemiesKilled);
-            still = now == progress ? still + 1 : 0;
-            progress = now;
+            Controller c = Controller;
+            if (c == null || Player == null) { return done(); }
+            var now = (c.currentWorld?.WorldNumber ?? 0, c.buildingLevel, c.currentRoom, c.matchResult.enemiesKilled, GameObject.FindGameObjectsWithTag("Pack").Length);
+            if (now != progress) { (progress, since) = (now, Engine.Frame); }
             Act();
         }
         return done();

@@ -52,7 +52,7 @@ public class MatchTests : GameTest {
 
     /// <summary>Plays into room 1 and waits there until an enemy has come within reach.</summary>
     private static Enemy NearEnemy(float within) {
-        Assert.True(Bot.PlayUntil(() => Bot.Controller.currentRoom == 1 && GameObject.FindGameObjectsWithTag("Enemy").Any()));
+        Assert.True(Bot.PlayUntil(() => Bot.Controller?.currentRoom == 1 && GameObject.FindGameObjectsWithTag("Enemy").Any()));
         Enemy enemy = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<Enemy>())
             .OrderBy(e => Bot.Flat(e.transform.position, Bot.Player.transform.position)).First();
         for (int i = 0; i < 60 && Bot.Flat(enemy.transform.position, Bot.Player.transform.position) > within; i++) {

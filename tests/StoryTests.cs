@@ -103,7 +103,7 @@ public class StoryTests : GameTest {
 
     /// <summary>Walks into room 1 and lets its enemies win.</summary>
     private static string DieInRoomOne() {
-        Assert.True(Bot.PlayUntil(() => Bot.Controller.currentRoom == 1));
+        Assert.True(Bot.PlayUntil(() => Bot.Controller?.currentRoom == 1));
         string screen = "";
         for (int i = 0; i < 200 && !screen.Contains("== LoseCanvas =="); i++) { screen = GameConsole.Do("wait 1"); }
         return screen + GameConsole.Do("wait 2");

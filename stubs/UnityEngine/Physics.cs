@@ -1,4 +1,5 @@
-// Stand-in for Unity's physics, plain: colliders are boxes (a CharacterController a 1x2x1 box)
+// Stand-in for Unity's physics, plain: colliders are boxes (a CharacterController a 1x2x1 box with
+// the engine's 0.08 skin above and below, so that it stands at 1.08)
 // bounded by their transform; triggers send OnTriggerEnter/Stay/Exit to both objects when one of
 // the two is a trigger and one has a body (Rigidbody or CharacterController); SimpleMove is stopped
 // by solid colliders; raycasts hit boxes; rigidbodies move by their velocity.
@@ -46,7 +47,7 @@ namespace UnityEngine {
         public Vector3 velocity { get; private set; }
 
         internal override (Vector3 min, Vector3 max) Bounds() {
-            var half = new Vector3(0.5f, 1f, 0.5f);
+            var half = new Vector3(0.5f, 1.08f, 0.5f);
             return (transform.position - half, transform.position + half);
         }
 
