@@ -14,17 +14,23 @@ using UnityEngine.UI;
 public static class GameConsole {
     public const string Help = "commands: press NAME | slide NAME VALUE | tap [SECONDS] | swipe left|right|up|down | walk SECONDS | turn DEGREES | key NAME | wait SECONDS | show | quit";
 
-    /// <summary>The scene's three root objects; DataManager's Awake then starts the game.</summary>
+    private static readonly TMP_FontAsset DyslexicFont = new TMP_FontAsset { name = "OpenDyslexic" };
+
+    /// <summary>The scene's three root objects on a phone; DataManager's Awake then starts the game.</summary>
     public static void Boot() {
         Engine.Reset();
+        SystemInfo.deviceType = DeviceType.Handheld;
         new GameObject("Canvases").AddComponent<CanvasManager>();
         var menuSound = new GameObject("MenuSound");
-        menuSound.AddComponent<AudioSource>().loop = true;
+        menuSound.SetActive(false);
+        AudioSource music = menuSound.AddComponent<AudioSource>();
+        (music.loop, music.clip) = (true, Resources.Load<AudioClip>("Sounds/Songs/Menu/MenuMusic"));
         menuSound.AddComponent<MenuSound>();
+        menuSound.SetActive(true);
         var dataObject = new GameObject("DataManager");
         dataObject.SetActive(false);
         var data = dataObject.AddComponent<DataManager>();
-        data.dyslexicFontTMP = new TMP_FontAsset { name = "OpenDyslexic" };
+        data.dyslexicFontTMP = DyslexicFont;
         data.ArialTMP = new TMP_FontAsset { name = "Arial" };
         dataObject.SetActive(true);
         Engine.Step();
@@ -208,7 +214,8 @@ public static class GameConsole {
         TMP_Text tmp = go.GetComponent<TMP_Text>();
         if (tmp == null || tmp.text.Length == 0) { return ""; }
         Color c = tmp.color;
-        return tmp.text + (c.r + c.g + c.b < 2.99f ? $" ({(int)(c.r * 255):X2}{(int)(c.g * 255):X2}{(int)(c.b * 255):X2})" : "");
+        return tmp.text + (c.r + c.g + c.b < 2.99f ? $" ({(int)(c.r * 255):X2}{(int)(c.g * 255):X2}{(int)(c.b * 255):X2})" : "")
+            + (tmp.font == DyslexicFont ? " (OpenDyslexic)" : "");
     }
 
     /// <summary>A control's texts (its own and its children's), its state and whether it can be used.</summary>

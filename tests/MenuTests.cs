@@ -132,16 +132,23 @@ public class MenuTests : GameTest {
     }
 
     [Fact]
-    public void PanelsWaitForTheTutorialWithAPopupOnAPhone() {
-        Boot();
-        SystemInfo.deviceType = DeviceType.Handheld;
-        try {
-            string screen = Last("press PlayButton", "press AdventureButton");
-            Assert.DoesNotContain("GunSelect", screen);
-            Assert.Contains("> popup: Play the tutorial first", screen);
-        } finally {
-            SystemInfo.deviceType = DeviceType.Desktop;
-        }
+    public void TheStartIsAPhoneWithMenuMusicPopupsVibrationAndTheDyslexicFont() {
+        Assert.Contains("> sound: MenuMusic", Boot());
+        string practice = Last("press PlayButton", "press PracticeButton");
+        Assert.True(GameObject.Find("MenuSound").GetComponent<AudioSource>().isPlaying);
+        Assert.DoesNotContain("GunSelect", practice);
+        Assert.Contains("> popup: Play the tutorial first", practice);
+
+        Assert.Contains("> popup: Blind mode", Do("press BackButton", "press MenuButton", "press SettingsButton", "press BlindModeButton"));
+        Assert.Contains("> vibrate", Do("press BlindModeButton", "press VibrateButton", "press VibrateButton"));
+        Assert.Contains("[BackButton] Back (OpenDyslexic)", Last("press FontToggle", "press BackButton"));
+
+        Do("press BackButton", "press PlayButton", "press TutorialButton");
+        Assert.True(Bot.PlayUntil(() => GameObject.FindGameObjectsWithTag("Enemy").Any()));
+        string hit = "";
+        for (int i = 0; i < 120 && !hit.Contains("> vibrate"); i++) { hit = GameConsole.Do(Time.timeScale == 0 ? "tap" : "wait 0.5"); }
+        Assert.Contains("> vibrate", hit);
+        Assert.True(Bot.Player.Health < 100);
     }
 
     [Fact]
