@@ -76,29 +76,19 @@ public class StoryTests : GameTest {
         StartStory(WeaponType.Revolver);
         GameConsole.Do("wait 0.2");
         EnemyController enemies = Bot.Controller.enemyController;
+        Enemy Spawn(BossType type) { enemies.SpawnBoss(type); GameConsole.Do("wait 0.5"); return enemies.boss; }
+        string PhaseAfterHit(Enemy boss, int damage) { boss.RecieveHit(damage); GameConsole.Do("wait 1"); return boss.StateText(); }
 
-        enemies.SpawnBoss(BossType.Cerberus);
-        GameConsole.Do("wait 0.5");
-        Enemy cerberus = enemies.boss;
+        Enemy cerberus = Spawn(BossType.Cerberus);
         Assert.Equal("FirstPhase", cerberus.StateText());
-        cerberus.RecieveHit(140);
-        GameConsole.Do("wait 1");
-        Assert.Equal("FirstPhase", cerberus.StateText());
-        cerberus.RecieveHit(20);
-        GameConsole.Do("wait 1");
-        Assert.Equal("SecondPhase", cerberus.StateText());
+        Assert.Equal("FirstPhase", PhaseAfterHit(cerberus, 140));
+        Assert.Equal("SecondPhase", PhaseAfterHit(cerberus, 20));
         Object.Destroy(cerberus.gameObject);
 
-        enemies.SpawnBoss(BossType.Basilisk);
-        GameConsole.Do("wait 0.5");
-        Enemy basilisk = enemies.boss;
+        Enemy basilisk = Spawn(BossType.Basilisk);
         Assert.Equal("FirstPhase", basilisk.StateText());
-        basilisk.RecieveHit(200);
-        GameConsole.Do("wait 1");
-        Assert.Equal("SecondPhase", basilisk.StateText());
-        basilisk.RecieveHit(150);
-        GameConsole.Do("wait 1");
-        Assert.Equal("ThirdPhase", basilisk.StateText());
+        Assert.Equal("SecondPhase", PhaseAfterHit(basilisk, 200));
+        Assert.Equal("ThirdPhase", PhaseAfterHit(basilisk, 150));
     }
 
     /// <summary>Walks into room 1 and lets its enemies win.</summary>
