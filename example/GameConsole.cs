@@ -72,8 +72,8 @@ public static class GameConsole {
                 Swipe(argument == "up" ? Bottom : Top, to);
                 break;
             case "turn":
-                float speed = GameObject.Find("Player")?.GetComponent<CameraOrientation>()?.speedH ?? 2;
-                Input.gyro.rotationRateUnbiased = new Vector3(0, -Seconds(argument) / speed, 0);
+                float speed = GameObject.Find("Player")?.GetComponent<CameraOrientation>()?.speedH ?? 1;
+                Input.gyro.rotationRateUnbiased = new Vector3(0, -Seconds(argument) * 30 / (speed * Mathf.Rad2Deg), 0);
                 Engine.Step();
                 Input.gyro.rotationRateUnbiased = Vector3.zero;
                 Engine.Run(0.1f);

@@ -425,7 +425,7 @@ public class Basilisk : Enemy
             {
                 if (rngesus.NextDouble() < 0.1)
                 {
-                    parentState.SwitchTo(BasiliskSecondPhaseStates.CircleOut);
+                    parentState.SwitchTo(BasiliskSecondPhaseStates.CircleIn);
                     return;
                 }
             }
@@ -478,7 +478,7 @@ public class Basilisk : Enemy
             {
                 if (rngesus.NextDouble() < 0.1)
                 {
-                    parentState.SwitchTo(BasiliskSecondPhaseStates.CircleIn);
+                    parentState.SwitchTo(BasiliskSecondPhaseStates.CircleOut);
                     return;
                 }
             }

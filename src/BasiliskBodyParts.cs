@@ -99,7 +99,7 @@ public class BasiliskBodyParts : MonoBehaviour, IEnemyHit
             return;
         if (col.name == "Player")
         {
-            if (Time.time >= damage + basilisk.lastAttackTime)
+            if (Time.time >= DataManager.BasiliskStats.AttackSpeed + basilisk.lastAttackTime)
             {
                 player.ReciveDamage(damage);
                 basilisk.lastAttackTime = Time.time;

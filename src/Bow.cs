@@ -65,7 +65,7 @@ public class Bow : Gun
                 
                 case TouchPhase.Ended:
                     endPos = touch.position;
-                    controller.StopCoroutine(chargingCoroutine);
+                    if (chargingCoroutine != null) controller.StopCoroutine(chargingCoroutine);
                     // Any finger movement, or a release before the charge completes, cancels the
                     // shot and stops the charging sound.
                     if (endPos == startingPos && chargedUp)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CameraOrientation : MonoBehaviour
 {
-    public float speedH = 2.0f;
+    public float speedH = 1.0f;
     private float yaw = 0.0f;
 
     private void Start()
@@ -12,7 +12,7 @@ public class CameraOrientation : MonoBehaviour
 
     private void Update()
     {
-        yaw -= speedH * Input.gyro.rotationRateUnbiased.y;
+        yaw -= speedH * Input.gyro.rotationRateUnbiased.y * Mathf.Rad2Deg * Time.deltaTime;
 
         transform.eulerAngles = new Vector3(0, yaw, 0);
     }

@@ -246,6 +246,7 @@ public class CanvasManager : MonoBehaviour
                     dataManager.SaveStuff();
                     break;
                 case CanvasEnum.winScreen:
+                case CanvasEnum.gameCompleted:
                     dataManager.SaveStuff();
                     break;
                 case CanvasEnum.settings:
@@ -396,6 +397,7 @@ public class CanvasManager : MonoBehaviour
         if (settingsCanvas != null)
         {
             Destroy(settingsCanvas);
+            UILanguageSelect.LanguageChangedEvent -= UpdateVersionText;
         }
         if (storeCanvas != null)
         {
@@ -444,6 +446,7 @@ public class CanvasManager : MonoBehaviour
         if (settingsCanvas != null)
         {
             Destroy(settingsCanvas);
+            UILanguageSelect.LanguageChangedEvent -= UpdateVersionText;
         }
         if (storeCanvas != null)
         {
@@ -782,6 +785,7 @@ public class CanvasManager : MonoBehaviour
             {
                 case CanvasEnum.loseScreen:
                 case CanvasEnum.winScreen:
+                case CanvasEnum.gameCompleted:
                 case CanvasEnum.settings:
                 case CanvasEnum.store:
                     dataManager.SaveStuff();

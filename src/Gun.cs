@@ -85,8 +85,9 @@ public abstract class Gun : Weapon
         }
         else if (AmmoLeft <= stats.magazineSize && AmmoLeft > 0)
         {
-            BulletsLeftInMagazine = AmmoLeft;
-            AmmoLeft = 0;
+            int tempI = Mathf.Min(stats.magazineSize - BulletsLeftInMagazine, AmmoLeft);
+            BulletsLeftInMagazine += tempI;
+            AmmoLeft -= tempI;
             psm.PlayReloadSound(weaponType);
         }
         else if(AmmoLeft == 0)

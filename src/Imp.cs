@@ -31,7 +31,7 @@ public class Imp : Enemy
 
     protected override void DisposeState()
     {
-        state.Dispose();
+        state?.Dispose();
     }
 
     public override void StopAttacking()
@@ -57,7 +57,7 @@ public class Imp : Enemy
     void OnTriggerStay(Collider col)
     {
         //state in melee
-        if (state.impStates == ImpStates.Melee) if (col.name == "Player")
+        if (state?.impStates == ImpStates.Melee) if (col.name == "Player")
             if (Time.time >= Stats.AttackSpeed + lastAttackTime)
             {
                 player.ReciveDamage(Stats.Damage);
@@ -81,6 +81,7 @@ public class Imp : Enemy
     private void SwitchTo(ImpStates states)
     {
         Debug.Log("Imp: " + state.impStates + " <color=red>-></color> " + states);
+        state.Dispose();
         switch(states)
         {
             case ImpStates.Idle:
@@ -276,6 +277,7 @@ public class Imp : Enemy
 
         public override void Dispose()
         {
+            imp.StopCoroutine(WalkCoroutine);
         }
     }
 }

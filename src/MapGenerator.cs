@@ -202,7 +202,7 @@ public class MapGenerator
 			Right.localPosition = new Vector3(roomSize, 2, 0);
 			Right.localScale = new Vector3(1, 5, roomSize * 2 + 1);
 
-			float xPos = (roomSize + 0.5f) - ((roomSize * 2 + 1) - 5) / 4;
+			float xPos = (roomSize + 0.5f) - ((roomSize * 2 + 1) - 5) / 4f;
 
 			if (element.roomNumber != numOfRooms)
 			{

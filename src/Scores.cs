@@ -131,7 +131,7 @@ public class Scores {
             lastRoomNumber = lastRoomNumber,
             scorePoints = scorePoints,
             roomsCompleted = roomsCompleted,
-            bossItemsGotten = bossItemsGotten,
+            bossItemsGotten = new List<BossItem>(bossItemsGotten),
             healthpacksLeft = healthpacksLeft,
             HealthLeft = HealthLeft,
             AmmoLeft = AmmoLeft,

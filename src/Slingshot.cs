@@ -48,7 +48,7 @@ public class Slingshot : Gun
                     break;
                 case TouchPhase.Ended:
                     endPos = touch.position;
-                    controller.StopCoroutine(chargingCoroutine);
+                    if (chargingCoroutine != null) controller.StopCoroutine(chargingCoroutine);
                     if (endPos == startingPos && chargedUp)
                     {
                         controller.player.Attack();

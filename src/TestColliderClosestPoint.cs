@@ -17,6 +17,7 @@ public class TestColliderClosestPoint : MonoBehaviour
 
     Vector3 GetPoint() {
         Vector3 position = player.transform.position;
+        if (collidersfgh == null) collidersfgh = GetComponent<Collider>();
         return collidersfgh.ClosestPoint(position);
     }
     void OnDrawGizmos() {

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class TestGetPosition : MonoBehaviour
 {
-    System.Random rngesus;
+    System.Random rngesus = new System.Random(System.DateTime.Now.Millisecond);
 
     public int radiusOfNoSpawn = 5;
     public int roomSize = 20;

@@ -11,7 +11,7 @@ using UnityEngine;
 public class TestRevolver : MonoBehaviour
 {
     public List<GameObject> enemyList = new List<GameObject>();
-    IEnumerable<GameObject> enemiesToKill;
+    IEnumerable<GameObject> enemiesToKill = new List<GameObject>();
     void Start()
     {
         SpawnEnemies();
@@ -41,9 +41,8 @@ public class TestRevolver : MonoBehaviour
         // The angle is truncated to an int, so 60.9° counts as 60 and is excluded; the cone spans
         // 60° on each side of forward.
         IEnumerable<GameObject> xd = enemyList.Where(enemy => Angle(enemy) < 60).OrderBy(enemy => Distance(enemy));
-        // Take is deferred, so the query is evaluated again when enumerated and uses the positions
-        // at that moment.
-        enemiesToKill = xd.Take(2);
+        // The two are taken now, so the ones coloured blue are the ones that Space destroys.
+        enemiesToKill = xd.Take(2).ToList();
 
         foreach (GameObject enemy in enemiesToKill) {
             enemy.GetComponent<Renderer>().material.color = Color.blue;
@@ -56,8 +55,8 @@ public class TestRevolver : MonoBehaviour
         return Vector3.Distance(enemy.transform.position, transform.position);
     }
     void DestroyStuff() {
-        // OrderBy buffers its whole source on the first step, so removing enemies from enemyList
-        // during this loop leaves the enumeration intact.
+        // enemiesToKill is a list of its own, so removing enemies from enemyList during this loop
+        // leaves the enumeration intact.
         foreach (GameObject enemy in enemiesToKill) {
             enemyList.Remove(enemy);
             Destroy(enemy);

@@ -34,7 +34,7 @@ public class UIBlindModeToggle : MonoBehaviour {
     }
 
     private void ChangeColor() {
-        text.color = isOn ? falseColor : trueColor;
+        text.color = isOn ? trueColor : falseColor;
     }
 
 }

@@ -30,13 +30,13 @@ public class UIDifficultyDropdown : MonoBehaviour
         currentList = Enum.GetValues(typeof(DifficultyLevel)).Cast<DifficultyLevel>().Select(MyStrings.DifficultiesTranslator).ToList();
         if(HasBeenOpened == false)
         {
-            drop = UICustomDropdown.CreateDropdown(this.transform.parent.parent, () => MyStrings.UIStrings.Difficulty, currentList, DifficultyChanged, 0);
+            drop = UICustomDropdown.CreateDropdown(this.transform.parent.parent, () => MyStrings.UIStrings.Difficulty, currentList, DifficultyChanged, (int)data.difficultyLevel);
             drop.TurnOff();
             HasBeenOpened = true;
         }
         else
         {
-            drop.UpdateList(currentList, 0);
+            drop.UpdateList(currentList, (int)data.difficultyLevel);
         }
 
 

@@ -37,6 +37,6 @@ public class UIVibrateToggle : MonoBehaviour
 
     void ChangeColor()
     {
-        text.color = isOn ? falseColor : trueColor;
+        text.color = isOn ? trueColor : falseColor;
     }
 }

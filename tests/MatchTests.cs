@@ -100,6 +100,72 @@ public class MatchTests : GameTest {
     }
 
     [Fact]
+    public void ReloadTopsUpAPartlyLoadedMagazineFromASmallReserve() {
+        StartPractice(WeaponType.Revolver);
+        GameConsole.Do("wait 0.5");
+        var gun = (Gun)Bot.Player.weapon;
+        gun.SetAmmo(3);
+
+        GameConsole.Do("tap");
+        GameConsole.Do("swipe left");
+        GameConsole.Do("wait 3");
+
+        Assert.Equal((gun.stats.magazineSize, 2), (gun.BulletsLeftInMagazine, gun.AmmoLeft));
+    }
+
+    [Fact]
+    public void TurningThePhoneTurnsThePlayerAlikeAtAnyFrameRate() {
+        StartPractice(WeaponType.Revolver);
+        Transform me = Bot.Player.transform;
+        float Turned(float dt) {
+            float before = me.eulerAngles.y;
+            Input.gyro.rotationRateUnbiased = new Vector3(0, -0.5f, 0);
+            Engine.Run(1, dt);
+            Input.gyro.rotationRateUnbiased = Vector3.zero;
+            return (me.eulerAngles.y - before + 360) % 360;
+        }
+
+        Assert.Equal(0.5f * 180 / System.MathF.PI, Turned(1f / 30), 1);
+        Assert.Equal(0.5f * 180 / System.MathF.PI, Turned(1f / 60), 1);
+    }
+
+    [Fact]
+    public void AnImpCanBeTouchedAndKilledAsItAppearsAndWalksOnlyInMelee() {
+        StartPractice(WeaponType.Revolver);
+        Controller c = Bot.Controller;
+        Assert.True(Bot.PlayUntil(() => c.currentRoom == 1));
+        EnemySpawner spawner = c.enemyController.enemySpawner;
+        Transform me = Bot.Player.transform;
+        Enemy Imp() { spawner.SpawnIndividual(EnemyType.Imp); return spawner.enemyList.Last().GetComponent<Enemy>(); }
+        void OnlyImps() { foreach (GameObject e in spawner.enemyList.Where(e => e.GetComponent<Imp>() == null).ToList()) { e.GetComponent<Enemy>().RecieveHit(1000); } }
+        Enemy appearing = Imp(), imp = Imp();
+        OnlyImps();
+
+        appearing.transform.position = me.position;
+        GameConsole.Do("wait 1");
+        appearing.RecieveHit(10);
+        GameConsole.Do("wait 0.5");
+        Assert.Equal(1, c.matchResult.impsKilled);
+        Assert.Empty(Engine.Errors);
+
+        GameConsole.Do("wait 3");
+        bool left = false;
+        for (int i = 0; i < 600 && !left; i++) {
+            OnlyImps();
+            Bot.Player.Heal(100);
+            bool melee = imp.StateText() == "Melee";
+            if (melee) { imp.transform.position = me.position + me.forward * 8; }
+            GameConsole.Do("wait 0.5");
+            left = melee && imp.StateText() != "Melee";
+        }
+        Assert.True(left);
+        string after = GameConsole.Do("wait 1.5");
+        Assert.NotEqual("Melee", imp.StateText());
+        Assert.DoesNotContain("EnemyImpWalk", after);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void KillCountsInTheMatchResultAndDropsLootThatIsPickedUp() {
         StartPractice(WeaponType.Revolver);
         Data.BossItemSlot1 = BossItem.DedunsTrinket;

@@ -128,6 +128,8 @@ public class MenuTests : GameTest {
         Assert.Equal(DifficultyLevel.Hard, Data.difficultyLevel);
         Assert.Equal(2, Data.healthpacksToUse);
         Assert.Equal((BossItem.Nothing, BossItem.KaalsLocket), (Data.BossItemSlot1, Data.BossItemSlot2));
+        Assert.Contains("[Difficulty] Hard", Last("press ClosePracticeButton", "press PracticeButton"));
+        Assert.Equal(DifficultyLevel.Hard, Data.difficultyLevel);
         Assert.Empty(Engine.Errors);
     }
 

@@ -91,6 +91,37 @@ public class StoryTests : GameTest {
         Assert.Equal("ThirdPhase", PhaseAfterHit(basilisk, 150));
     }
 
+    [Fact]
+    public void BasiliskCirclesInAndOutThenItsBodyHitsAtItsAttackSpeed() {
+        StartStory(WeaponType.Revolver);
+        GameConsole.Do("wait 0.2");
+        var log = new System.IO.StringWriter();
+        Engine.LogWriter = log;
+        EnemyController enemies = Bot.Controller.enemyController;
+        enemies.SpawnBoss(BossType.Basilisk);
+        GameConsole.Do("wait 0.5");
+        Enemy basilisk = enemies.boss;
+        Player player = Bot.Player;
+
+        basilisk.RecieveHit(200);
+        bool Logged(string from, string to) => log.ToString().Contains($"{from} <color=red>-></color> {to}");
+        for (int i = 0; i < 240 && !(Logged("CircleOut", "CircleIn") && Logged("CircleIn", "CircleOut")); i++) { GameConsole.Do("wait 0.5"); }
+        Assert.True(Logged("CircleOut", "CircleIn") && Logged("CircleIn", "CircleOut"));
+
+        basilisk.RecieveHit(150);
+        for (int i = 0; i < 10 && !Logged("ThirdPhaseState : Idle", "Slither"); i++) { GameConsole.Do("wait 0.5"); }
+        Engine.LogWriter = null;
+        basilisk.transform.position = new Vector3(0, 1.08f, -8);
+        player.transform.position = new Vector3(0, 1.08f, 8);
+        player.Heal(100);
+        Transform tail = GameObject.FindGameObjectsWithTag("Enemy").Last(e => e.GetComponent<BasiliskBodyParts>() != null).transform;
+        for (int frame = 0; frame < 180; frame++) {
+            tail.position = player.transform.position;
+            Engine.Step();
+        }
+        Assert.InRange(player.Health, 100 - 4 * 20, 100 - 2 * 20);
+    }
+
     /// <summary>Walks into room 1 and lets its enemies win.</summary>
     private static string DieInRoomOne() {
         Assert.True(Bot.PlayUntil(() => Bot.Controller?.currentRoom == 1));

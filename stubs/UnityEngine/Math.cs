@@ -173,6 +173,8 @@ namespace UnityEngine {
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Exp(float power) => (float)Math.Exp(power);
         public static int Max(int a, int b) => Math.Max(a, b);
+        public static int Min(int a, int b) => Math.Min(a, b);
+        public const float Rad2Deg = (float)(180 / Math.PI);
     }
 
     public struct Color {
