@@ -148,13 +148,16 @@ public class StoryTests : GameTest {
     public void DyingWithTheJadePendantKeepsTheItemsButNotTheCoins() {
         StartStory(WeaponType.Revolver, BossItem.JadePendant, BossItem.KaalsLocket, healthPacks: 0);
         Data.things.coins = 300;
+        GameConsole.Do("wait 0.2");
+        Scores.MatchResult match = Bot.Controller.matchResult;
+        while (!match.bossItemsGotten.Contains(BossItem.DedunsTrinket)) { Bot.Controller.lootDropper.DropBossItem(BossType.Basilisk); }
 
         string lose = DieInRoomOne();
 
         Assert.Contains("Legendary items found", lose);
         Assert.Equal(300, Data.things.coins);
         Assert.Contains(WeaponType.Revolver, Data.things.weaponsThePlayerHas);
-        Assert.Equal(new[] { BossItem.JadePendant, BossItem.KaalsLocket }, Data.things.bossItemsThePlayerHas.Keys.OrderBy(k => k));
+        Assert.Equal(new[] { BossItem.JadePendant, BossItem.KaalsLocket, BossItem.DedunsTrinket }, Data.things.bossItemsThePlayerHas.Keys.OrderBy(k => k));
     }
 
     [Fact]
