@@ -344,11 +344,11 @@ public class Controller : MonoBehaviour
                     }
                     matchResult.healthpacksLeft = player.HealthpackNumber;
                     matchResult.HealthLeft = player.Health;
-                    if (currentWorld.WorldNumber < 2)
+                    if (currentWorld.WorldNumber < World.NumOfWorlds)
                     {
                         canvasManager.SwitchToKeepGoing(matchResult);
                     }
-                    else if (currentWorld.WorldNumber == 2)
+                    else if (currentWorld.WorldNumber == World.NumOfWorlds)
                     {
                         canvasManager.SwitchToGameCompleted(matchResult);
                     }
