@@ -19,7 +19,7 @@ public abstract class Actor : MonoBehaviour
     public int InitialHealth { get; protected set; }
 
     public bool HasBeenDamaged => (InitialHealth != Health);
-    public int HealthPercentage => (int)((float)Health / (float)InitialHealth * 100);
+    public int HealthPercentage => (int)((float)Health / InitialHealth * 100);
     //</STATS>
 
     //<INIT>

@@ -9,7 +9,7 @@ public class Sword : Melee
         weaponType = WeaponType.Sword;
         SetStuff();
         GameObject swordHolder = (GameObject)Resources.Load("Prefabs/Sword", typeof(GameObject));
-        GameObject swordInstance = Object.Instantiate(swordHolder, controller.player.transform.position, Quaternion.identity) as GameObject;
+        GameObject swordInstance = Object.Instantiate(swordHolder, controller.player.transform.position, Quaternion.identity);
         swordInstance.transform.SetParent(controller.player.transform);
         sword = swordInstance.transform.GetChild(0).GetChild(0).GetComponent<SwordItem>();
         sword.Init(stats.damage, controller);

@@ -29,7 +29,7 @@ public class TestRevolver : MonoBehaviour
     void SpawnEnemies() {
         for (int j = 0; j < 21; j++) {
             // The integer Random.Range gives x from -10 to 9 and z from 20 to 39.
-            Vector3 pos = new Vector3((float)UnityEngine.Random.Range(-10, 10), 0, (float)UnityEngine.Random.Range(20, 40));
+            Vector3 pos = new Vector3(UnityEngine.Random.Range(-10, 10), 0, UnityEngine.Random.Range(20, 40));
             GameObject vampireObj = (GameObject)Instantiate(Resources.Load("TestEnemy", typeof(GameObject)), pos, Quaternion.identity);
             enemyList.Add(vampireObj);
         }

@@ -23,7 +23,7 @@ public class TestShotgun : MonoBehaviour
     }
     void SpawnEnemies() {
         for (int j = 0; j < 21; j++) {
-            Vector3 pos = new Vector3((float)UnityEngine.Random.Range(-10, 10), 0, (float)UnityEngine.Random.Range(20, 40));
+            Vector3 pos = new Vector3(UnityEngine.Random.Range(-10, 10), 0, UnityEngine.Random.Range(20, 40));
             GameObject vampireObj = (GameObject)Instantiate(Resources.Load("TestEnemy", typeof(GameObject)), pos, Quaternion.identity);
             enemyList.Add(vampireObj);
         }
