@@ -27,7 +27,7 @@ public class TestMapGenerator
     public static List<RoomClass> GenerateMap(int numOfRooms, int seed, int roomSize) {
         pSeed = seed;
         Transform planeTransform = GameObject.Find("Plane").transform;
-        GameObject levelPrefab = GameObject.Find("Map");
+        GameObject map = GameObject.Find("Map");
         roomList.Clear();
         GenerateAgain:
         randyJr = new System.Random(pSeed);
@@ -83,10 +83,10 @@ public class TestMapGenerator
             }
             // The last room has no successor, so its heading is never checked for collisions.
             if (room.roomNumber + 1 <= numOfRooms) {
-                foreach (RoomClass room2 in roomList) {
+                foreach (RoomClass otherRoom in roomList) {
                     // Exact position equality works because every centre is built from whole
                     // multiples of roomSize.
-                    if (nextRoom == room2.center) {
+                    if (nextRoom == otherRoom.center) {
                         // A third collision for this room restarts the whole generation with pSeed
                         // + 1.
                         if (room.skipThis[1] != RoomDir.no) {
@@ -95,11 +95,11 @@ public class TestMapGenerator
                             // leaves the loop before its enumerator moves on.
                             roomList.Clear();
                             GameObject[] rooms = GameObject.FindGameObjectsWithTag("Room");
-                            foreach (GameObject room3 in rooms)
+                            foreach (GameObject oldRoom in rooms)
                             {
                                 // Destroy is deferred until the end of the frame, so rooms from
                                 // the failed attempt vanish once the frame ends.
-                                UnityEngine.Object.Destroy(room3);
+                                UnityEngine.Object.Destroy(oldRoom);
                             }
                             goto GenerateAgain;
                         } else if (room.skipThis[0] != RoomDir.no) {
@@ -112,28 +112,28 @@ public class TestMapGenerator
                 }
                 roomList[room.roomNumber + 1].center = nextRoom;
             }
-            GameObject j;
+            GameObject roomObject;
             if (room.roomNumber != numOfRooms) {
                 // Child 0 of the prefab is the door; its DoorScript is removed, so the door here
                 // carries no script.
-                j = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/FullRoom", typeof(GameObject)));
-                j.transform.position = room.center;
-                j.transform.parent = levelPrefab.transform;
+                roomObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/FullRoom", typeof(GameObject)));
+                roomObject.transform.position = room.center;
+                roomObject.transform.parent = map.transform;
                 switch (room.cardDir) {
                     case CardDir.north:
-                        j.transform.Rotate(Vector3.up, 0, Space.World);
+                        roomObject.transform.Rotate(Vector3.up, 0, Space.World);
                         break;
                     case CardDir.west:
-                        j.transform.Rotate(Vector3.up, -90, Space.World);
+                        roomObject.transform.Rotate(Vector3.up, -90, Space.World);
                         break;
                     case CardDir.south:
-                        j.transform.Rotate(Vector3.up, 180, Space.World);
+                        roomObject.transform.Rotate(Vector3.up, 180, Space.World);
                         break;
                     case CardDir.east:
-                        j.transform.Rotate(Vector3.up, 90, Space.World);
+                        roomObject.transform.Rotate(Vector3.up, 90, Space.World);
                         break;
                 }
-                GameObject myDoor = j.transform.GetChild(0).gameObject;
+                GameObject myDoor = roomObject.transform.GetChild(0).gameObject;
                 DoorScript scriptDoor = myDoor.GetComponent<DoorScript>();
                 UnityEngine.Object.Destroy(scriptDoor);
                 // Opens the wall facing the previous room. For example, a left turn rotates the
@@ -141,72 +141,72 @@ public class TestMapGenerator
                 if (room.roomNumber != 0) {
                     switch (room.direction) {
                         case RoomDir.top:
-                            j.transform.Find("Bottom").gameObject.SetActive(false);
+                            roomObject.transform.Find("Bottom").gameObject.SetActive(false);
                             break;
                         case RoomDir.left:
-                            j.transform.Find("Left").gameObject.SetActive(false);
+                            roomObject.transform.Find("Left").gameObject.SetActive(false);
                             break;
                         case RoomDir.right:
-                            j.transform.Find("Right").gameObject.SetActive(false);
+                            roomObject.transform.Find("Right").gameObject.SetActive(false);
                             break;
                     }
                 }
             } else {
-                j = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/LastRoom", typeof(GameObject)));
-                j.transform.position = room.center;
-                j.transform.parent = levelPrefab.transform;
+                roomObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/LastRoom", typeof(GameObject)));
+                roomObject.transform.position = room.center;
+                roomObject.transform.parent = map.transform;
             switch (room.cardDir) {
                     case CardDir.north:
-                        j.transform.Rotate(Vector3.up, 0, Space.World);
+                        roomObject.transform.Rotate(Vector3.up, 0, Space.World);
                         break;
                     case CardDir.west:
-                        j.transform.Rotate(Vector3.up, -90, Space.World);
+                        roomObject.transform.Rotate(Vector3.up, -90, Space.World);
                         break;
                     case CardDir.south:
-                        j.transform.Rotate(Vector3.up, 180, Space.World);
+                        roomObject.transform.Rotate(Vector3.up, 180, Space.World);
                         break;
                     case CardDir.east:
-                        j.transform.Rotate(Vector3.up, 90, Space.World);
+                        roomObject.transform.Rotate(Vector3.up, 90, Space.World);
                         break;
                 }                
                 // The last room always opens one side, because it has no roomNumber check.
                 switch (room.direction) {
                         case RoomDir.top:
-                            j.transform.Find("Bottom").gameObject.SetActive(false);
+                            roomObject.transform.Find("Bottom").gameObject.SetActive(false);
                             break;
                         case RoomDir.left:
-                            j.transform.Find("Left").gameObject.SetActive(false);
+                            roomObject.transform.Find("Left").gameObject.SetActive(false);
                             break;
                         case RoomDir.right:
-                            j.transform.Find("Right").gameObject.SetActive(false);
+                            roomObject.transform.Find("Right").gameObject.SetActive(false);
                             break;
                     }
             }
-            Transform room5 = j.transform.Find("Bottom");
+            Transform bottomWall = roomObject.transform.Find("Bottom");
             // With roomSize 10, Bottom, Left and Right sit at ±10 and are scaled to 21, so they
             // meet at the corners.
-            room5.localPosition = new Vector3(0f, 2f, -roomSize);
-            room5.localScale = new Vector3(roomSize * 2 + 1, 5f, 1f);
-            Transform room6 = j.transform.Find("Left");
-            room6.localPosition = new Vector3(-roomSize, 2f, 0f);
-            room6.localScale = new Vector3(1f, 5f, roomSize * 2 + 1);
-            Transform room7 = j.transform.Find("Right");
-            room7.localPosition = new Vector3(roomSize, 2f, 0f);
-            room7.localScale = new Vector3(1f, 5f, roomSize * 2 + 1);
+            bottomWall.localPosition = new Vector3(0f, 2f, -roomSize);
+            bottomWall.localScale = new Vector3(roomSize * 2 + 1, 5f, 1f);
+            Transform leftWall = roomObject.transform.Find("Left");
+            leftWall.localPosition = new Vector3(-roomSize, 2f, 0f);
+            leftWall.localScale = new Vector3(1f, 5f, roomSize * 2 + 1);
+            Transform rightWall = roomObject.transform.Find("Right");
+            rightWall.localPosition = new Vector3(roomSize, 2f, 0f);
+            rightWall.localScale = new Vector3(1f, 5f, roomSize * 2 + 1);
             // Code to center door
             float middlePointSize = (roomSize + 0.5f) - ((roomSize * 2 + 1) - 5) / 4f;
             if (room.roomNumber != numOfRooms) {
-                Transform room8 = j.transform.Find("TopLeft");
-                room8.localPosition = new Vector3(middlePointSize, 2f, roomSize);
-                room8.localScale = new Vector3(roomSize - 2, 5f, 1f);
-                Transform room9 = j.transform.Find("TopRight");
-                room9.localPosition = new Vector3(-middlePointSize, 2f, roomSize);
-                room9.localScale = new Vector3(roomSize - 2, 5f, 1f);
-                j.transform.GetChild(0).localPosition = new Vector3(0f, 2f, roomSize);
+                Transform topLeftWall = roomObject.transform.Find("TopLeft");
+                topLeftWall.localPosition = new Vector3(middlePointSize, 2f, roomSize);
+                topLeftWall.localScale = new Vector3(roomSize - 2, 5f, 1f);
+                Transform topRightWall = roomObject.transform.Find("TopRight");
+                topRightWall.localPosition = new Vector3(-middlePointSize, 2f, roomSize);
+                topRightWall.localScale = new Vector3(roomSize - 2, 5f, 1f);
+                roomObject.transform.GetChild(0).localPosition = new Vector3(0f, 2f, roomSize);
             } else {
-                Transform room8 = j.transform.Find("Top");
-                room8.localPosition = new Vector3(0f, 2f, roomSize);
-                room8.localScale = new Vector3(roomSize * 2 + 1, 5f, 1f);
+                Transform topWall = roomObject.transform.Find("Top");
+                topWall.localPosition = new Vector3(0f, 2f, roomSize);
+                topWall.localScale = new Vector3(roomSize * 2 + 1, 5f, 1f);
             }
 
             // For example, a room at x = 40 with roomSize 10 needs 50 / 5 = 10, so the scale grows
