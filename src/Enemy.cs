@@ -141,7 +141,7 @@ public abstract class Enemy : Actor, IEnemyHit
         soundManager = gameObject.AddComponent<EnemySoundManager>();
         soundManager.Init();
 
-        StartCoroutine(EverySecondCoroutine());
+        StartCoroutine(EveryHalfSecondCoroutine());
 	}
 
 
@@ -197,7 +197,7 @@ public abstract class Enemy : Actor, IEnemyHit
         }
     }
 
-    private IEnumerator EverySecondCoroutine()
+    private IEnumerator EveryHalfSecondCoroutine()
     {
         int i = 0;
         while(true)

@@ -138,10 +138,10 @@ public class Imp : Enemy
         public IdleState(Imp imp): base(imp)
         {
             impStates = ImpStates.Idle;
-            imp.StartCoroutine(PlaySound());
+            imp.StartCoroutine(WaitForRangedToken());
         }
 
-        private IEnumerator PlaySound()
+        private IEnumerator WaitForRangedToken()
         {
             yield return new WaitForSeconds(1f);
 

@@ -41,7 +41,7 @@ public class WallScript : MonoBehaviour
                 if (canPlaySound)
                 {
                     Vector3 pos = wallCollider.ClosestPointOnBounds(col.transform.position);
-                    StartCoroutine(coroutine(pos));
+                    StartCoroutine(PlayStickOnWallSound(pos));
                 }
 
                 break;
@@ -83,7 +83,7 @@ public class WallScript : MonoBehaviour
     }
     
 
-    IEnumerator coroutine(Vector3 pos)
+    IEnumerator PlayStickOnWallSound(Vector3 pos)
     {
         canPlaySound = false;
         int i = rngesus.Next(data.PlayerStickOnWallSound.Length);
