@@ -55,10 +55,10 @@ public static class GameConsole {
                 Engine.Run(0.1f);
                 break;
             case "tap":
-                Touch(Top, string.IsNullOrEmpty(argument) ? 0 : Seconds(argument));
+                Touch(Top, string.IsNullOrEmpty(argument) ? 0 : Parse(argument));
                 break;
             case "walk":
-                Touch(Bottom, Seconds(argument));
+                Touch(Bottom, Parse(argument));
                 break;
             case "swipe":
                 Vector2 to = argument switch {
@@ -73,7 +73,7 @@ public static class GameConsole {
                 break;
             case "turn":
                 float speed = GameObject.Find("Player")?.GetComponent<CameraOrientation>()?.speedH ?? 1;
-                Input.gyro.rotationRateUnbiased = new Vector3(0, -Seconds(argument) * 30 / (speed * Mathf.Rad2Deg), 0);
+                Input.gyro.rotationRateUnbiased = new Vector3(0, -Parse(argument) * 30 / (speed * Mathf.Rad2Deg), 0);
                 Engine.Step();
                 Input.gyro.rotationRateUnbiased = Vector3.zero;
                 Engine.Run(0.1f);
@@ -102,7 +102,7 @@ public static class GameConsole {
     private static Vector2 Top => new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height * 0.75f);
     private static Vector2 Bottom => new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height * 0.25f);
 
-    private static float Seconds(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+    private static float Parse(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
     private static Touch At(Vector2 position, TouchPhase phase, Vector2 delta = default) =>
         new Touch { position = position, phase = phase, deltaPosition = delta, deltaTime = 1f / 30f };

@@ -60,8 +60,8 @@ namespace UnityEngine {
                 TryMove(new Vector3(0, 0, step.z));
             }
             foreach (Collider ground in Physics.Colliders().Where(g => !g.isTrigger && g != this && !Physics.Related(this, g))) {
-                var (low, high) = (Bounds(), Physics.BoundsOf(ground));
-                if (Physics.Overlap(low, high) && high.max.y <= transform.position.y) { transform.position += new Vector3(0, high.max.y - low.min.y + 0.001f, 0); }
+                var (mine, theirs) = (Bounds(), Physics.BoundsOf(ground));
+                if (Physics.Overlap(mine, theirs) && theirs.max.y <= transform.position.y) { transform.position += new Vector3(0, theirs.max.y - mine.min.y + 0.001f, 0); }
             }
             for (float fall = 9.81f * Time.deltaTime; fall > 0.01f && !TryMove(new Vector3(0, -fall, 0)); fall /= 2) { }
             velocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
@@ -109,8 +109,7 @@ namespace UnityEngine {
             var hits = new List<RaycastHit>();
             foreach (Collider c in Colliders()) {
                 var (min, max) = BoundsOf(c);
-                float? t = Entry(origin, dir, min, max);
-                if (t is float d && d <= maxDistance) {
+                if (Entry(origin, dir, min, max) is float d && d <= maxDistance) {
                     Rigidbody body = c.gameObject.GetComponent<Rigidbody>();
                     hits.Add(new RaycastHit { transform = body != null ? body.transform : c.transform, distance = d });
                 }

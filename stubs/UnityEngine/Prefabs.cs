@@ -20,16 +20,16 @@ namespace UnityEngine {
 
         internal static GameObject Build(string json) {
             using JsonDocument doc = JsonDocument.Parse(json);
-            var fieldsToSet = new List<(GameObject go, Component c, JsonElement fields)>();
+            var fieldsToSet = new List<(Component c, JsonElement fields)>();
             bool ui = doc.RootElement.TryGetProperty("ui", out JsonElement u) && u.GetBoolean();
             GameObject root = BuildObject(doc.RootElement, null, ui, fieldsToSet);
-            foreach ((GameObject go, Component c, JsonElement fields) in fieldsToSet) {
+            foreach ((Component c, JsonElement fields) in fieldsToSet) {
                 foreach (JsonProperty p in fields.EnumerateObject()) { Set(c, p.Name, p.Value, root); }
             }
             return root;
         }
 
-        private static GameObject BuildObject(JsonElement e, Transform parent, bool ui, List<(GameObject, Component, JsonElement)> fieldsToSet) {
+        private static GameObject BuildObject(JsonElement e, Transform parent, bool ui, List<(Component, JsonElement)> fieldsToSet) {
             var go = new GameObject(e.GetProperty("name").GetString(), false, ui);
             if (parent != null) { go.transform.parentTransform = parent; parent.children.Add(go.transform); }
             if (e.TryGetProperty("tag", out JsonElement tag)) { go.tag = tag.GetString(); }
@@ -40,7 +40,7 @@ namespace UnityEngine {
                 foreach (JsonProperty c in components.EnumerateObject()) {
                     Type type = FindType(c.Name.Split('#')[0]);
                     Component component = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.AddComponent(type);
-                    fieldsToSet.Add((go, component, c.Value));
+                    fieldsToSet.Add((component, c.Value));
                 }
             }
             if (e.TryGetProperty("children", out JsonElement children)) {
