@@ -1370,7 +1370,7 @@ public class CanvasManager : MonoBehaviour
         DebugEnableBackground(true);
 
         // this one won't save; they get what comes later
-        var winText = new Classes.EndText(this, keepGoing_resultText, matchResult, false, dataManager.things.xp, dataManager.things.coins, 2 - matchResult.lastTemple);
+        var winText = new Classes.EndText(this, keepGoing_resultText, matchResult, false, dataManager.things.xp, dataManager.things.coins, World.NumOfWorlds - matchResult.lastTemple);
 
         // Initially, all this stuff is in wrong place. Corrects itself immediately. Takes 3 frames.
         // Improvemt 1: Wait 3 frames, which is basically imperceptible

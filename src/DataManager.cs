@@ -722,9 +722,9 @@ public class DataManager : MonoBehaviour
 
     public void Bought(Buyable buyable)
     {
-        things.coins -= (int)StoreManager.PriceTable[buyable];
+        things.coins -= StoreManager.PriceTable[buyable];
         /// Add buyable to dataManager
-        if ((int)buyable == 0)
+        if (buyable == Buyable.HealthPacks)
             things.IncreaseHealthPack(1);
         else
             things.AddWeapon(Weapon.BuyableToWeaponType(buyable));

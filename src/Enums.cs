@@ -3,7 +3,7 @@
 
 public enum BossItem { IxtabsNecklace, JadePendant, KaalsLocket, DedunsTrinket, Nothing }
 
-// HealthPacks must be 0 (DataManager.Bought); the weapons match WeaponType by name.
+// The weapons match WeaponType by name.
 public enum Buyable { HealthPacks = 0, Revolver, Shotgun, Bow, Sword, Spear, Slingshot, Machinegun }
 
 public enum WeaponType { Revolver, Shotgun, Bow, Sword, Spear, Slingshot, Machinegun }

@@ -37,7 +37,7 @@ public class Translator
         // The table is replaced before the lookup, so an unknown language leaves it empty rather
         // than keeping the previous language's texts.
         Strings = new Hashtable();
-        XmlElement xmlElement = (XmlElement) xmlDocument.DocumentElement[language.ToString()];
+        XmlElement xmlElement = xmlDocument.DocumentElement[language.ToString()];
         if (xmlElement != null)
         {
             IEnumerator enumerator = xmlElement.GetEnumerator();
@@ -68,7 +68,7 @@ public class Translator
             Debug.LogError("The specified string does not exist: " + name);
             return string.Empty;
         }
-        return (string)Strings[(name)];
+        return (string)Strings[name];
     }
 
 }
