@@ -78,12 +78,12 @@ public class StoreManager : MonoBehaviour {
         }
         UpdateUnbuyables();
 
-        IEnumerable<Buyable> notUnlocked = StoreManager.UnlockTable
+        IEnumerable<Buyable> busByUnlockLevel = StoreManager.UnlockTable
             .OrderBy(buy => buy.Key)
             .Select(buy => buy.Value);
 
-        List<Buyable> busUnlocked = notUnlocked.Except(dataManager.things.buyablesAvailable()).ToList();
-        foreach (Buyable bu in busUnlocked) {
+        List<Buyable> busNotUnlocked = busByUnlockLevel.Except(dataManager.things.buyablesAvailable()).ToList();
+        foreach (Buyable bu in busNotUnlocked) {
             GameObject instance = Instantiate(Resources.Load("Prefabs/NotUnlockedBuyable", typeof(GameObject)), content.transform) as GameObject;
             instance.transform.localScale = Vector3.one;
             UINotUnlockedBuyable uinub = instance.GetComponent<UINotUnlockedBuyable>();
@@ -152,11 +152,11 @@ public class StoreManager : MonoBehaviour {
         }
 
         //bossItems
-        foreach (BossItem tor in dataManager.things.bossItemsThePlayerHas.Keys) {
+        foreach (BossItem bossItem in dataManager.things.bossItemsThePlayerHas.Keys) {
             GameObject inst = Instantiate(Resources.Load("Prefabs/UIItem", typeof(GameObject)), content.transform) as GameObject;
             inst.transform.localScale = Vector3.one;
             UIItem uiitem = inst.GetComponent<UIItem>();
-            uiitem.SetItemUp(tor, dataManager.things.bossItemsThePlayerHas[tor]);
+            uiitem.SetItemUp(bossItem, dataManager.things.bossItemsThePlayerHas[bossItem]);
             RectTransform rect = inst.GetComponent<RectTransform>();
             rect.anchoredPosition = new Vector2(0, -100 * position);
             position += 1;

@@ -108,8 +108,8 @@ public class UISpoilsOfWar : MonoBehaviour
                     GameObject;
             UISpoilsOfWarElement f = secondItem.GetComponent<UISpoilsOfWarElement>();
             f.Init(i2);
-            RectTransform firstItemRt = secondItem.GetComponent<RectTransform>();
-            firstItemRt.anchoredPosition = new Vector2(0, -20 - 60 * createCount);
+            RectTransform secondItemRt = secondItem.GetComponent<RectTransform>();
+            secondItemRt.anchoredPosition = new Vector2(0, -20 - 60 * createCount);
             createCount++;
         }
 
