@@ -51,7 +51,7 @@ public static class GameConsole {
                 int space = argument.LastIndexOf(' ');
                 Slider slider = space < 0 ? null : Control(argument.Substring(0, space))?.GetComponent<Slider>();
                 if (slider == null) { return $"no slider {argument} on screen\n"; }
-                slider.Slide(float.Parse(argument.Substring(space + 1), CultureInfo.InvariantCulture));
+                slider.Slide(Parse(argument.Substring(space + 1)));
                 Engine.Run(0.1f);
                 break;
             case "tap":
@@ -84,7 +84,7 @@ public static class GameConsole {
                 Engine.Run(0.1f);
                 break;
             case "wait":
-                Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+                Engine.Run(Parse(argument));
                 break;
             case "quit":
                 Engine.Broadcast("OnApplicationPause", true);
